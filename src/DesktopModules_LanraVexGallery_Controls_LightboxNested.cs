@@ -45,7 +45,7 @@ namespace LanraVex.Modules.LanraVexGallery
             PortfolioArrowFile = "App_LocalResources/arrow_normal.gif";
             ProtfolioDDMFile = "App_LocalResources/portfolioDDM.png";
             ShowDownloadLinkLightbox = "false";
-            jQuery = "<span>jQuery </span>";
+            jQuery = edsJquery.jQVersion;
             SomeCounter = 10;
             NGCategoryItems = 100;
             NGColumns = 2;
@@ -59,7 +59,7 @@ namespace LanraVex.Modules.LanraVexGallery
             // Clear empties the old DataSet in place before the field points to the new result.
             // Any other holder of the old reference sees it empty.
             dsGalleriesToshow.Clear();
-            dsGalleriesToshow = DataAcess.SelectCategoryGalleriesWithPermissions(PortalId, Convert.ToInt32(this.ViewState["CurrentCategoryID"]), lightboxGallerySettings.NestedSorting, lightboxGallerySettings.NestedSortingAscType, UserId);
+            dsGalleriesToshow = DataAcess.SelectCategoryGalleriesWithPermissions(PortalId, 0, lightboxGallerySettings.NestedSorting, lightboxGallerySettings.NestedSortingAscType, UserId);
             dlNestedCategory.RepeatColumns = this.NGColumns;
 
             // The PagedDataSource and the pager grid share NGCategoryItems (100 by default) as
@@ -84,10 +84,9 @@ namespace LanraVex.Modules.LanraVexGallery
                 gvNestedPaging.DataBind();
             }
 
-            // CurrentGalleryID must already be in ViewState as a numeric string. A null or
-            // non-numeric value makes int.Parse throw, and the method has no catch of its own.
-            // Rows[0] also requires the title lookup to return at least one row.
-            int CatId = DataAcess.SelectCategoryId(PortalId, int.Parse(this.ViewState["CurrentGalleryID"] as string));
+            // The breadcrumb shows the category of the module's gallery, which Page_Load keeps in
+            // ViewState. Rows[0] requires the title lookup to return at least one row.
+            int CatId = DataAcess.SelectCategoryId(PortalId, int.Parse(this.ViewState["GalleryID"] as string));
             DataSet top = DataAcess.SelectLocalizedCategoryTitleDescription(PortalId, CatId, localecode);
             // The breadcrumb title is column 1 of the first localized row.
             lbBCTOPGallery.Text = (string)(top.Tables[0].Rows[0].ItemArray[1]).ToString();
@@ -108,7 +107,7 @@ namespace LanraVex.Modules.LanraVexGallery
         {
             try
             {
-                string currPage = this.ViewState["prevPageIndexTGP"] as string;
+                string currPage = this.ViewState["TGPageIndex"] as string;
                 objPageSource.DataSource = this.dsImages.Tables[0].DefaultView;
                 objPageSource.AllowPaging = true;
 
@@ -118,7 +117,7 @@ namespace LanraVex.Modules.LanraVexGallery
                 // There is no upper bound here. After the last page IsLastPage disables Next, so
                 // normally the index cannot go past the end.
                 objPageSource.CurrentPageIndex = int.Parse(currPage) + 1;
-                this.ViewState["prevPageIndexTGP"] = objPageSource.CurrentPageIndex.ToString();
+                this.ViewState["TGPageIndex"] = objPageSource.CurrentPageIndex.ToString();
 
                 this.dlTableGallery.DataSource = objPageSource;
                 this.dlTableGallery.RepeatColumns = int.Parse(lightboxGallerySettings.TGColumns);
@@ -141,7 +140,7 @@ namespace LanraVex.Modules.LanraVexGallery
         {
             try
             {
-                string currPage = this.ViewState["prevPageIndexTGP"] as string;
+                string currPage = this.ViewState["TGPageIndex"] as string;
                 objPageSource.DataSource = this.dsImages.Tables[0].DefaultView;
                 objPageSource.PageSize = int.Parse(this.lightboxGallerySettings.TGItemsPerPage);
                 // Start at 0 so that Prev on the first page stays on page 0 instead of going to
@@ -153,7 +152,7 @@ namespace LanraVex.Modules.LanraVexGallery
                     objPageSource.CurrentPageIndex = int.Parse(currPage) - 1;
                 }
 
-                this.ViewState["prevPageIndexTGP"] = objPageSource.CurrentPageIndex.ToString();
+                this.ViewState["TGPageIndex"] = objPageSource.CurrentPageIndex.ToString();
 
                 this.dlTableGallery.DataSource = objPageSource;
                 this.dlTableGallery.RepeatColumns = int.Parse(lightboxGallerySettings.TGColumns);
@@ -177,17 +176,15 @@ namespace LanraVex.Modules.LanraVexGallery
             {
                 hlUploadQuerstr.Visible = this.CanUpload;
 
-                // This literal is the "nothing open" marker shared with btnBack_Click and
-                // lbBCTOPGallery_Click. Any other value is a category id picked in
-                // dlNestedCategory_ItemCommand and becomes the current category. The text must
-                // match exactly in all three places.
-                if (hfNestedOpen.Value != "never_touch_this_value_it_is_used_to_store_the_state_:)")
+                // "0" means nothing is open, as in Page_Load. Any other value is a category id
+                // picked in dlNestedCategory_ItemCommand and becomes the current category.
+                if (hfNestedOpen.Value != "0")
                 {
                     this.ViewState["CurrentCategoryID"] = hfNestedOpen.Value;
                 }
 
                 // The grid's new index becomes the page the Next and Prev buttons work from.
-                this.ViewState["prevPageIndexTGP"] = this.gvTGPagination.PageIndex.ToString();
+                this.ViewState["TGPageIndex"] = this.gvTGPagination.PageIndex.ToString();
 
                 LoadLightboxGallery();
             }
@@ -235,18 +232,16 @@ namespace LanraVex.Modules.LanraVexGallery
             }
             // This runs only if there was no redirect. If ngg is missing, GalleryID becomes null.
             this.lightboxGallerySettings.GalleryID = Request.QueryString["ngg"];
-            this.hfNestedOpen.Value = "never_touch_this_value_it_is_used_to_store_the_state_:)";
-            // The marker is stored where a page index is expected. Next and Prev call int.Parse on
-            // it, which throws, and the catch writes the message to the response. It is replaced
-            // only when GridView1_PageIndexChanged stores a real index.
-            this.ViewState["prevPageIndexTGP"] = "never_touch_this_value_it_is_used_to_store_the_state_:)";
+            this.hfNestedOpen.Value = "0";
+            // The table starts again at its first page.
+            this.ViewState["TGPageIndex"] = "0";
             this.objPageSource.CurrentPageIndex = 0;
             this.gvTGPagination.PageIndex = 0;
 
             #region NGOption
 
             {
-                if (this.lightboxGallerySettings.NGShowAllGalleries == "true")
+                if (this.lightboxGallerySettings.NGShowAllGalleries == "True")
                 {
                     this.BindNestedCategories();
                 }
@@ -297,9 +292,8 @@ namespace LanraVex.Modules.LanraVexGallery
                     }
                 }
 
-                // The same requirement as in BindNestedCategories applies: CurrentGalleryID must
-                // hold a numeric string.
-                int catId = DataAcess.SelectCategoryId(PortalId, int.Parse(this.ViewState["CurrentGalleryID"] as string));
+                // As in BindNestedCategories, the breadcrumb shows the category of the module's gallery.
+                int catId = DataAcess.SelectCategoryId(PortalId, int.Parse(this.ViewState["GalleryID"] as string));
                 DataSet top = DataAcess.SelectLocalizedCategoryTitleDescription(PortalId, catId, localecode);
                 lbBCTOPGallery.Text = (string)(top.Tables[0].Rows[0].ItemArray[1]).ToString();
                 lblBCGallery.Text = "";
@@ -325,6 +319,7 @@ namespace LanraVex.Modules.LanraVexGallery
                 // keeps it so that GridView1_PageIndexChanged can restore the category.
                 this.ViewState["CurrentGalleryID"] = hfGalleryCategoryID.Value;
                 this.hfNestedOpen.Value = hfGalleryCategoryID.Value;
+                this.ViewState["TGPageIndex"] = "0";
 
                 DataSet dsUploadRoles = new DataSet();
                 dsUploadRoles = DataAcess.GetUploadRoles(base.PortalId, base.ModuleId);
@@ -405,7 +400,6 @@ namespace LanraVex.Modules.LanraVexGallery
                 pnlNestedGalleries.Visible = true;
                 pnlTGDisplay.Attributes.Add("style", "clear:both;");
                 pnlTGDisplay.CssClass = "clearboth";
-                HideBackNavigation();
             }
         }
 
@@ -435,15 +429,15 @@ namespace LanraVex.Modules.LanraVexGallery
                     UrlHelpers.Redirect(this.Response, DotNetNuke.Common.Globals.NavigateURL(this.TabId, "", p));
                 }
             }
-            this.hfNestedOpen.Value = "never_touch_this_value_it_is_used_to_store_the_state_:)";
-            this.ViewState["prevPageIndexTGP"] = "never_touch_this_value_it_is_used_to_store_the_state_:)";
+            this.hfNestedOpen.Value = "0";
+            this.ViewState["TGPageIndex"] = "0";
             this.objPageSource.CurrentPageIndex = 0;
             this.gvTGPagination.PageIndex = 0;
 
             #region NGOption
 
             {
-                if (this.lightboxGallerySettings.NGShowAllGalleries == "true")
+                if (this.lightboxGallerySettings.NGShowAllGalleries == "True")
                 {
                     this.BindNestedCategories();
                 }
@@ -505,9 +499,12 @@ namespace LanraVex.Modules.LanraVexGallery
 
         protected void gvNestedPaging_PageIndexChanging(object sender, System.Web.UI.WebControls.GridViewPageEventArgs e)
         {
-            // This reads dsGalleriesToshow, which is filled only earlier in the same request.
-            // After a fresh postback it is the empty DataSet from the constructor, and Tables[0]
-            // then throws.
+            // dsGalleriesToshow is filled earlier in the same request only when the list is shown;
+            // with a gallery open it is loaded here.
+            if (dsGalleriesToshow.Tables.Count == 0)
+            {
+                if (lightboxGallerySettings.NGShowAllGalleries == "True") BindNestedCategories(); else LoadNestedGalleries();
+            }
             DataSet ds1 = dsGalleriesToshow;
             objNestedPageSource.DataSource = ds1.Tables[0].DefaultView;
             objNestedPageSource.PageSize = NGCategoryItems;
@@ -527,10 +524,10 @@ namespace LanraVex.Modules.LanraVexGallery
         {
             // ScriptManager keeps a private interface method for registering an UpdatePanel;
             // calling it through reflection when the panel unloads registers the panel again with
-            // the current ScriptManager. First() throws if no method of that name exists.
+            // the current ScriptManager. .NET names it after the interface, Mono RegisterUpdatePanel.
             var methods = typeof(ScriptManager).GetMethods(BindingFlags.Instance | BindingFlags.NonPublic);
             var method = methods
-                .Where(e1 => (e1.Name.Equals("System.Web.UI.IScriptManagerInternal.RegisterUpdatePanel")))
+                .Where(e1 => (e1.Name.Equals("System.Web.UI.IScriptManagerInternal.RegisterUpdatePanel") || e1.Name.Equals("RegisterUpdatePanel")))
                 .First();
             method.Invoke(ScriptManager.GetCurrent(Page), new[] { sender as UpdatePanel });
         }

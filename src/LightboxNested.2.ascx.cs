@@ -148,8 +148,8 @@ namespace LanraVex.Modules.LanraVexGallery
                     {
                         lightboxGallerySettings.GalleryID = Request.QueryString["nb"];
                         // A non-"0" value here marks a nested gallery as opened, and the nested
-                        // gallery list below is then skipped.
-                        hfNestedOpen.Value = lightboxGallerySettings.GalleryID;
+                        // gallery list below is then skipped. Postbacks keep what the visitor opened since.
+                        if (!IsPostBack) hfNestedOpen.Value = lightboxGallerySettings.GalleryID;
                     }
                 }
 

@@ -176,9 +176,8 @@ namespace LanraVex.Modules.LanraVexGallery
             galleryNames = galleryNames.Substring(0, galleryNames.Length - 2);
             dsGalleriesToshow = DataAcess.SelectGalleryListWithPermissions(PortalId, ModuleId, galleryNames, lightboxGallerySettings.NestedSorting, lightboxGallerySettings.NestedSortingAscType, UserId, localecode);
 
-            // ViewState["ParentID"] must hold a numeric string; if it is missing or not a string,
-            // the cast gives null and int.Parse throws.
-            int cid = DataAcess.SelectCategoryId(PortalId, int.Parse(ViewState["ParentID"] as string));
+            // The breadcrumb shows the category of the module's gallery, which Page_Load keeps in ViewState.
+            int cid = DataAcess.SelectCategoryId(PortalId, int.Parse(ViewState["GalleryID"] as string));
             DataSet dsCategoryTitlename = DataAcess.SelectLocalizedCategoryTitleDescription(PortalId, cid, localecode);
             
             // This needs at least one localized row, and it reads the second column of that first

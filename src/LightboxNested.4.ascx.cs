@@ -66,7 +66,8 @@ namespace LanraVex.Modules.LanraVexGallery
                 lightboxGallerySettings.GalleryID = hfNestedOpen.Value;
             }
             // The hidden field is refilled from ViewState so the open gallery id survives the next
-            // postback. It is set back to "0" further down when nested galleries are shown.
+            // postback; the module's own gallery is the first one loaded.
+            if (ViewState["NestedOpen"] == null) ViewState["NestedOpen"] = ViewState["GalleryID"];
             hfNestedOpen.Value = ViewState["NestedOpen"] as string;
 
             // TopOpen keeps the same gallery id so the breadcrumb can look up the category of the
@@ -175,9 +176,9 @@ namespace LanraVex.Modules.LanraVexGallery
                 lbType = LightBoxType.SMBLite;
                 smbLightSettings = SmbLiteSettingsDataDB.GetSmbLiteSettings(base.PortalId, base.ModuleId);
                 // The lite lightbox gets its items as one JavaScript array. Each serialized item
-                // is appended after this opening text, and the closing ";" is added after the
+                // is appended after this opening text, and the closing "];" is added after the
                 // loop.
-                edsLightboxItemJavaScript.Append("var smbItemDefinition=[];");
+                edsLightboxItemJavaScript.Append("var smbItemDefinition=[");
             }
 
             int rowIndex = 0;
@@ -404,7 +405,7 @@ namespace LanraVex.Modules.LanraVexGallery
                     ScriptManager.RegisterStartupScript(upTableGallery, upTableGallery.GetType(), "LightboxGallery" + base.ModuleId, edsLightboxItemJavaScript.ToString(), false);
                     break;
                 case LightBoxType.SMBLite:
-                    edsLightboxItemJavaScript.Append(";");
+                    edsLightboxItemJavaScript.Append("];");
                     ltedsLightBoxData.Text = edsLightboxData.ToString();
                     int resizeDuration = 0;
                     // Normal maps to 200 and Slow to 500; any other setting leaves 0.
@@ -527,6 +528,7 @@ namespace LanraVex.Modules.LanraVexGallery
 
             gvTGPagination.DataBind();
             btnPrev.Enabled = !objPageSource.IsFirstPage;
+            btnNext.Enabled = !objPageSource.IsLastPage;
 
             //hide prev/next buttons if all the images fit on a single page
             if (objPageSource.PageCount < 2)
@@ -565,9 +567,6 @@ namespace LanraVex.Modules.LanraVexGallery
                 pnlTGDisplay.Attributes.Add("style", "min-height: 500px;");
                 pnlTGDisplay.CssClass = "sfgallery ui-corner-bl ui-corner-br ui-cornerall";
                 HideBackNavigation();
-                // The hidden field is set back to "0" so that the next postback keeps the
-                // ViewState gallery unless the client picks another.
-                hfNestedOpen.Value = "0";
                 // BreadCrumb
                 int iCatId = DataAcess.SelectCategoryId(PortalId, int.Parse(ViewState["TopOpen"] as string));
                 DataSet dsCatTmpTop = DataAcess.SelectLocalizedCategoryTitleDescription(PortalId, iCatId, localecode);

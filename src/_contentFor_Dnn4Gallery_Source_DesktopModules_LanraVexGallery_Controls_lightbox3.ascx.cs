@@ -25,8 +25,6 @@ namespace LanraVex.Modules.LanraVexGallery
     {
         private bool useFriendlyUrls;
 
-        public SSSettings lightboxGallerySettings;
-
         protected DataSet dsImages;
 
         protected DataSet dsGalleriesToshow;
@@ -389,7 +387,7 @@ namespace LanraVex.Modules.LanraVexGallery
         {
             string strLikeButton = "";
 
-            if (lightboxGallerySettings.SocialSharingButtons == "True" && lightboxGallerySettings.ShowTwitter == "True")
+            if (lightboxGallerySettings.SocialSharingButtons == "True" && lightboxGallerySettings.ShowGooglePlus == "True")
             {
                 int oImgID = System.Convert.ToInt32(oPictureID);
 
@@ -509,7 +507,7 @@ namespace LanraVex.Modules.LanraVexGallery
         /// <returns></returns>
         protected string GetMediaInfo(object objGalleryID)
         {
-            string srcPath = ControlPath.Replace("/DesktopModules/LanraVexGallery/", "");
+            string srcPath = ControlPath.Replace("/Controls/", "/");
             string localTextPictures = DotNetNuke.Services.Localization.Localization.GetString("GalPictures.Text", srcPath);
             string localTextVideos = DotNetNuke.Services.Localization.Localization.GetString("GalVideos.Text", srcPath);
             string localTextMusic = DotNetNuke.Services.Localization.Localization.GetString("GalAudio.Text", srcPath);
