@@ -7,7 +7,7 @@ here=$(cd "$(dirname "$0")" && pwd)
 root=$(dirname "$here")
 port=${PORT:-8080}
 fcgi=${FASTCGI_PORT:-9000}
-site=$root/site
+site=${SITE:-$root/site}
 if ! command -v fastcgi-mono-server4 >/dev/null || ! command -v nginx >/dev/null; then
     apt-get update && DEBIAN_FRONTEND=noninteractive apt-get install -y mono-complete libgdiplus mono-fastcgi-server4 nginx-light
 fi
