@@ -30,7 +30,7 @@
 <html>
 <head runat="server">
     <title>Gallery example</title>
-    <script type="text/javascript" src="<%= ResolveUrl("~/scripts/jquery.min.js") %>"></script>
+    <script type="text/javascript" src="scripts/jquery.min.js"></script>
 </head>
 <body>
     <form method="get" action="Default.aspx">

@@ -1015,6 +1015,8 @@ namespace LanraVex.Modules.LanraVexGallery
                     }
                     else
                     {
+                        // An opened nested gallery pages as the list view does.
+                        if (lightboxGallerySettings.DisplayNestedGalleries == "True") lightboxGallerySettings.TGItemsPerPage = "10";
                         LoadLightboxGallery();
                     }
                     #endregion

@@ -27,6 +27,7 @@ namespace LanraVexGallery.Tests
         public Response Process(string verb, string pathAndQuery, string body, Dictionary<string, string> headers)
         {
             string[] parts = pathAndQuery.TrimStart('/').Split(new[] { '?' }, 2);
+            parts[0] = parts[0].Replace("//", "/");
             WorkerRequest request = new WorkerRequest(parts[0], parts.Length > 1 ? parts[1] : "", verb, body, headers);
             HttpRuntime.ProcessRequest(request);
             request.Done.WaitOne(TimeSpan.FromSeconds(60));
@@ -42,7 +43,7 @@ namespace LanraVexGallery.Tests
 
     public class WorkerRequest : SimpleWorkerRequest
     {
-        private readonly string verb;
+        private readonly string path, verb;
         private readonly byte[] body;
         private readonly Dictionary<string, string> headers;
         public readonly Response Result = new Response();
@@ -51,12 +52,16 @@ namespace LanraVexGallery.Tests
 
         public WorkerRequest(string page, string query, string verb, string body, Dictionary<string, string> headers) : base(page, query, TextWriter.Null)
         {
+            this.path = "/" + page;
             this.verb = verb;
             this.body = Encoding.UTF8.GetBytes(body ?? "");
             this.headers = headers;
         }
 
         public override string GetHttpVerbName() { return verb; }
+        public override string GetUriPath() { return path; }
+        public override string GetFilePath() { return path; }
+        public override string GetPathInfo() { return ""; }
         public override string GetKnownRequestHeader(int index) { return GetUnknownRequestHeader(GetKnownRequestHeaderName(index)); }
         public override string GetUnknownRequestHeader(string name) { string v; return headers.TryGetValue(name, out v) ? v : null; }
         public override byte[] GetPreloadedEntityBody() { return body; }

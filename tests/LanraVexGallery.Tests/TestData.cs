@@ -10,13 +10,13 @@ namespace LanraVexGallery.Tests
             + "&InfoButton=0&AllowFullscreen=0&ShowDownloadLink=True&DownloadRoles=All Users&UseViewAsDownload=False&SocialSharingButtons=True"
             + "&ShowTwitter=True&ShowFacebook=False&ShowGooglePlus=False&ShowPinterest=False&IntegrateBlog=false&NGThumbWidth=60&NGThumbHeight=40"
             + "&NGGalleryColumns=2&NGShowName=True&NGShowdescription=True&LbNestedbackButtonPos=Both&EnableUserMedia=true&ApproveMedia=true"
-            + "&NGGalleriesToShow=1&NGCategoryItems=10";
+            + "&NGGalleriesToShow=1&SSTNProportionally=False&NGCategoryItems=10";
 
         // Module id -> its settings beside the base ones.
         public static readonly Dictionary<int, string> Modules = new Dictionary<int, string>
         {
             { 10, "" },
-            { 11, "LightboxSelection=3&MediaSorting=Title&MediaSortingAscType=DESC&DownloadRoles=Unauthenticated Users" },
+            { 11, "LightboxSelection=3&MediaSorting=Title&MediaSortingAscType=DESC&DownloadRoles=Unauthenticated Users&UseViewAsDownload=True" },
             { 12, "LightboxSelection=1" },
             { 13, "DisplayNestedGalleries=True&NGShowAllGalleries=True&NGCategoryItems=2" },
             { 14, "DisplayNestedGalleries=True&NGShowAllGalleries=False&NGGalleriesToShow=2;4&LbNestedbackButtonPos=Top" },
@@ -25,6 +25,7 @@ namespace LanraVexGallery.Tests
             { 17, "DisplayType=GALLERY" },
             { 18, "GalleryID=3&DownloadRoles=Registered Users" },
             { 19, "RandomizeMedia=True" },
+            { 20, "DisplayNestedGalleries=True&NGShowAllGalleries=False&NGGalleriesToShow=Animals;Night" },
         };
 
         public const string Sql = @"
@@ -42,6 +43,9 @@ INSERT INTO LVG_Media (MediaID, GalleryID, MediaType, Title, Description, FilePa
  (7, 1, 'Pic', 'Golf', 'Seventh', '/Portals/0/t/g.png', 'g.png', 'g.png', '', 0, '', 2, 7),
  (8, 1, 'Embed', 'Hotel', 'A clip', 'https://www.youtube.com/watch?v=M7lc1UVf-VE', '', 'h.png', '', 0, '<iframe width=""560"" height=""315"" src=""https://www.youtube.com/embed/M7lc1UVf-VE""></iframe>', 2, 8),
  (9, 1, 'Audio', 'India', 'A song', '/Portals/0/t/i.mp3', 'i.mp3', 'i.png', '', 0, '', 2, 9),
+ (14, 1, 'Pic', 'November', 'Tenth', '/Portals/0/t/n.png', 'n.png', 'n.png', '', 0, '', 2, 10),
+ (15, 1, 'Pic', 'Oscar', 'Eleventh', '/Portals/0/t/o.png', 'o.png', 'o.png', '', 0, '', 2, 11),
+ (16, 1, 'Pic', 'Papa', 'Twelfth', '/Portals/0/t/p.png', 'p.png', 'p.png', '', 0, '', 2, 12),
  (10, 2, 'Pic', 'Juliet', 'Fox', '/Portals/0/t/j.png', 'j.png', 'j.png', '', 0, '', 2, 1),
  (11, 2, 'Pic', 'Kilo', 'Owl', '/Portals/0/t/k.png', 'k.png', 'k.png', '', 0, '', 2, 2),
  (12, 3, 'Pic', 'Lima', 'Market', '/Portals/0/t/l.png', 'l.png', 'l.png', '', 0, '', 2, 1),

@@ -1,5 +1,5 @@
 <%@ Control Language="C#" AutoEventWireup="true" Inherits="LanraVex.Modules.LanraVexGallery.DesktopModules_LanraVexGallery_Controls_LightboxNested" %>
-<style type="text/css">.lbn-hidden{display:none}</style>
+<style type="text/css">.lbn-hidden{display:none}.lbn-bcgallery:not(:empty):before{content:" > "}</style>
 <script type="text/javascript" src="<%= ControlPath %>scripts/lightboxnested.js"></script>
 <asp:Literal ID="ltOpenImage" runat="server" />
 <asp:Literal ID="ltedsLightBoxData" runat="server" />
@@ -7,10 +7,8 @@
 <ContentTemplate>
 <div id="dg<%= ModuleId %>" class="lbnested <%= CssClass %>">
     <asp:HiddenField ID="hfNestedOpen" runat="server" Value="0" />
-    <asp:Panel ID="pnlBreadCrumb" runat="server" CssClass="lbn-breadcrumb">
-        <asp:LinkButton ID="lbBCTOPGallery" runat="server" OnClick="lbBCTOPGallery_Click" /> &gt; <asp:HyperLink ID="lblBCGallery" runat="server" />
-    </asp:Panel>
     <asp:Panel ID="pnlNestedGalleries" runat="server">
+        <div class="lbn-breadcrumb"><asp:LinkButton ID="lbBCTOPGallery" runat="server" OnClick="lbBCTOPGallery_Click" /> <asp:HyperLink ID="lblBCGallery" runat="server" CssClass="lbn-bcgallery" /></div>
         <asp:DataList ID="dlNestedCategory" runat="server" RepeatDirection="Horizontal" CssClass="<%# FixedResponsiveNestedClass %>" OnItemCommand="dlNestedCategory_ItemCommand">
             <ItemTemplate>
                 <asp:HiddenField ID="HFgalleryId" runat="server" Value='<%# Eval("GalleryID") %>' />
@@ -28,7 +26,7 @@
         <asp:Panel ID="pnlNestedGalleryBack" runat="server">
             <asp:Panel ID="pnlNestedGalleryBackBottom" runat="server"><asp:LinkButton ID="lbBackTop" runat="server" OnClick="btnBack_Click" Text="&laquo; Back" /></asp:Panel>
         </asp:Panel>
-        <asp:Button ID="btnBack" runat="server" OnClick="btnBack_Click" Text="Back" />
+        <asp:Panel ID="pnlBreadCrumb" runat="server"><asp:Button ID="btnBack" runat="server" OnClick="btnBack_Click" Text="Back" /></asp:Panel>
         <asp:Label ID="lblTGTitle" runat="server" CssClass="lbn-title" />
         <asp:Label ID="lblTGDescription" runat="server" CssClass="lbn-description" />
         <asp:Panel ID="pnlFullscreenlink" runat="server"><a href="#" class="lbn-fullscreen"><%= ShowFullscreen %></a></asp:Panel>
