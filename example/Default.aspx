@@ -29,6 +29,7 @@
 <!DOCTYPE html>
 <html>
 <head runat="server">
+    <meta charset="utf-8" />
     <title>Gallery example</title>
     <script type="text/javascript" src="scripts/jquery.min.js"></script>
 </head>

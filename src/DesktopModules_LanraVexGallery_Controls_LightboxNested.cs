@@ -414,7 +414,7 @@ namespace LanraVex.Modules.LanraVexGallery
                     {
                         if (key != null && !StringHelpers.IsXSSAttack(key) && key.ToLowerInvariant() != "ngg" &&
                             key.ToLowerInvariant() != "mid" && key.ToLowerInvariant() != "returnurl" &&
-                            key.ToLowerInvariant() != "language")
+                            key.ToLowerInvariant() != "language" && key.ToLowerInvariant() != "tabid")
                         {
                             string value = Request.QueryString[key];
                             if (!StringHelpers.IsXSSAttack(value))

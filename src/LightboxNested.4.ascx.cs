@@ -306,8 +306,8 @@ namespace LanraVex.Modules.LanraVexGallery
                     }
                     else if (drLanraVexGallery["mediaExt"].ToString() == ".video")
                     {
-                        // An unknown video subtype keeps the default VideoIDSize values for size
-                        // and resource.
+                        // An unknown video subtype is a video file: it keeps the default VideoIDSize
+                        // size, and the file is the resource.
                         VideoIDSize videoResolution = new VideoIDSize();
 
                         if (drLanraVexGallery["subtype3"].ToString() == ".youtube")
@@ -328,6 +328,7 @@ namespace LanraVex.Modules.LanraVexGallery
                         else
                         {
                             edItem.videoType = "other";
+                            videoResolution.videoID = drLanraVexGallery["videoID"].ToString();
                         }
                         edItem.mWidth = videoResolution.videoWidth;
                         edItem.mHeight = videoResolution.videoHeight;

@@ -247,7 +247,6 @@ namespace LanraVex.Modules.LanraVexGallery
             pnlNestedGalleryBack.Visible = false;
             pnlBreadCrumb.Visible = false;
             btnBack.Visible = false;
-            gvTGPagination.Visible = false;
         }
 
 

@@ -68,6 +68,7 @@ namespace LanraVexGallery.Tests
             Assert.Equal("4", (string)first["ratingValue"]);
             Assert.Null(first["downloadUrl"]);
             Assert.Contains("imagedown.axd", site.Get("/Default.aspx?tabid=12", "2").Html);
+            Assert.Matches("\"mediaID\":17,[^{}]*\"itemResource\":\"/Portals/0/t/q.mp4\"", site.Get("/Default.aspx?tabid=21").Html);
         }
 
         [Fact]
@@ -147,6 +148,8 @@ namespace LanraVexGallery.Tests
             Assert.Equal(new[] { 1, 2, 3, 4, 5, 6, 7, 8, 9, 14 }, Items(open, 13));
             Response next = site.PostBack("/Default.aspx?tabid=13", open, "ctr13$btnNext", button: true);
             Assert.Equal(new[] { 15, 16 }, Items(next, 13));
+            Assert.Contains("<td><span>2</span></td>", next.Html);
+            Assert.Equal(new[] { 15, 16 }, Items(site.PostBack("/Default.aspx?tabid=13", open, "ctr13$gvTGPagination|Page$2"), 13));
             Assert.Equal(new[] { 1, 2, 3, 4, 5, 6, 7, 8, 9, 14 }, Items(site.PostBack("/Default.aspx?tabid=13", next, "ctr13$btnPrev", button: true), 13));
             Response other = site.PostBack("/Default.aspx?tabid=13", next, OpenGallery(next, 1));
             Assert.Equal(new[] { 10, 11 }, Items(other, 13));
@@ -164,7 +167,7 @@ namespace LanraVexGallery.Tests
             Assert.Empty(Items(back, 14));
             Assert.Equal(new[] { "Animals", "Night" }, Galleries(back));
             Response open = site.PostBack("/Default.aspx?tabid=14&nb=2&nbm=14", back, OpenGallery(back, 1));
-            Assert.Equal(new[] { 13 }, Items(open, 14));
+            Assert.Equal(new[] { 13, 17 }, Items(open, 14));
             Assert.Equal(new[] { "Animals", "Night" }, Galleries(site.PostBack("/Default.aspx?tabid=14&nb=2&nbm=14", open, "ctr14$lbBCTOPGallery")));
         }
 
@@ -173,9 +176,12 @@ namespace LanraVexGallery.Tests
         {
             Response list = site.Get("/Default.aspx?tabid=13&mid=13&ngg=2&keep=1");
             Response open = site.PostBack("/Default.aspx?tabid=13&mid=13&ngg=2&keep=1", list, OpenGallery(list, 0));
-            Response back = site.PostBack("/Default.aspx?tabid=13&mid=13&ngg=2&keep=1", open, "ctr13$lbBackTop");
-            Assert.Equal(302, back.Status);
-            Assert.Equal("/Default.aspx?tabid=13&keep=1", back.Headers["Location"]);
+            foreach (string control in new[] { "ctr13$lbBackTop", "ctr13$lbBCTOPGallery" })
+            {
+                Response back = site.PostBack("/Default.aspx?tabid=13&mid=13&ngg=2&keep=1", open, control);
+                Assert.Equal(302, back.Status);
+                Assert.Equal("/Default.aspx?tabid=13&keep=1", back.Headers["Location"]);
+            }
         }
 
         [Fact]

@@ -26,6 +26,7 @@ namespace LanraVexGallery.Tests
             { 18, "GalleryID=3&DownloadRoles=Registered Users" },
             { 19, "RandomizeMedia=True" },
             { 20, "DisplayNestedGalleries=True&NGShowAllGalleries=False&NGGalleriesToShow=Animals;Night" },
+            { 21, "LightboxSelection=1&GalleryID=4" },
         };
 
         public const string Sql = @"
@@ -49,7 +50,8 @@ INSERT INTO LVG_Media (MediaID, GalleryID, MediaType, Title, Description, FilePa
  (10, 2, 'Pic', 'Juliet', 'Fox', '/Portals/0/t/j.png', 'j.png', 'j.png', '', 0, '', 2, 1),
  (11, 2, 'Pic', 'Kilo', 'Owl', '/Portals/0/t/k.png', 'k.png', 'k.png', '', 0, '', 2, 2),
  (12, 3, 'Pic', 'Lima', 'Market', '/Portals/0/t/l.png', 'l.png', 'l.png', '', 0, '', 2, 1),
- (13, 4, 'Pic', 'Mike', 'Skyline', '/Portals/0/t/m.png', 'm.png', 'm.png', '', 0, '', 2, 1);
+ (13, 4, 'Pic', 'Mike', 'Skyline', '/Portals/0/t/m.png', 'm.png', 'm.png', '', 0, '', 2, 1),
+ (17, 4, 'Video', 'Quebec', 'Tram', '/Portals/0/t/q.mp4', 'q.mp4', 'q.png', '', 0, 'width=640;height=360', 2, 2);
 INSERT INTO LVG_Rating VALUES (1, 2, 4);
 INSERT INTO LVG_CategoryLocalization VALUES (1, 'de-DE', 'Natur', 'Offenes Land');
 INSERT INTO LVG_GalleryLocalization VALUES (1, 'de-DE', 'Landschaften', 'Huegel und Seen');
@@ -57,7 +59,7 @@ INSERT INTO LVG_MediaLocalization VALUES (1, 'de-DE', 'Alpha-de', 'Erstes');
 INSERT INTO LVG_UploadRoles VALUES (0, 13, 'Registered Users');
 INSERT INTO LVG_ApproveRoles VALUES (13, 'Subscribers');
 INSERT INTO LVG_SmbLiteSettings (ModuleID, PortalID, ShowTitle, ShowFacebook, ShowTwitter) VALUES (10, 0, 1, 1, 1), (11, 0, 1, 0, 0);
-INSERT INTO LVG_SmbSettings (ModuleID, PortalID, ShowTitle, ShowDescription, ShowUploaderInfo, ShowRating) VALUES (12, 0, 1, 1, 1, 1);
+INSERT INTO LVG_SmbSettings (ModuleID, PortalID, ShowTitle, ShowDescription, ShowUploaderInfo, ShowRating) VALUES (12, 0, 1, 1, 1, 1), (21, 0, 1, 1, 1, 1);
 INSERT INTO LVG_SmbPermissions VALUES (12, 'Download', 'Registered Users');
 INSERT INTO LVG_BlogIntegration VALUES (1, 0, 15, 'hello', 2);";
     }
