@@ -532,11 +532,8 @@ namespace LanraVex.Modules.LanraVexGallery
             btnNext.Enabled = !objPageSource.IsLastPage;
 
             //hide prev/next buttons if all the images fit on a single page
-            if (objPageSource.PageCount < 2)
-            {
-                btnNext.Visible = false;
-                btnPrev.Visible = false;
-            }
+            btnNext.Visible = objPageSource.PageCount > 1;
+            btnPrev.Visible = objPageSource.PageCount > 1;
             // The title and description are read from the settings gallery, not from the nested
             // gallery that may be open. Index 1 is the title and 2 the description, and the code
             // assumes at least one row comes back.

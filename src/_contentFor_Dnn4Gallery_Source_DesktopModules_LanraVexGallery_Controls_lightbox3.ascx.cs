@@ -115,7 +115,8 @@ namespace LanraVex.Modules.LanraVexGallery
 
         public bool procitano = false;
 
-        public bool CanUpload = false;
+        // Kept for postbacks: the gallery is opened on one request and paged on later ones.
+        public bool CanUpload { get { return ViewState["CanUpload"] is bool && (bool)ViewState["CanUpload"]; } set { ViewState["CanUpload"] = value; } }
 
         public bool isHTML5 = false;
 

@@ -128,13 +128,14 @@ namespace LanraVexGallery.Tests
         public void OpeningANestedGalleryShowsItsTableBreadcrumbAndLinks()
         {
             Response list = site.Get("/Default.aspx?tabid=13", "2");
-            Response open = site.PostBack("/Default.aspx?tabid=13", list, OpenGallery(list, 1), "2");
-            Assert.Equal(new[] { 10, 11 }, Items(open, 13));
+            Response open = site.PostBack("/Default.aspx?tabid=13", list, OpenGallery(list, 0), "2");
+            Assert.Equal(new[] { 1, 2, 3, 4, 5, 6, 7, 8, 9, 14 }, Items(open, 13));
             Assert.Contains(">Nature</a> <a id=\"ctr13_lblBCGallery\" class=\"lbn-bcgallery\"", open.Html);
-            Assert.Contains(">Animals</a>", open.Html);
+            Assert.Contains(">Landscapes</a>", open.Html);
             Assert.Contains("ctr13_lbBackTop", open.Html);
             Assert.Contains("ctr13_lbBackBottom", open.Html);
             Assert.Contains("class=\"lbn-upload\"", open.Html);
+            Assert.Contains("class=\"lbn-upload\"", site.PostBack("/Default.aspx?tabid=13", open, "ctr13$gvTGPagination|Page$2", "2").Html);
             Assert.DoesNotContain("class=\"lbn-approve\"", open.Html);
             Response subscriber = site.Get("/Default.aspx?tabid=13", "3");
             Assert.Contains("class=\"lbn-approve\"", site.PostBack("/Default.aspx?tabid=13", subscriber, OpenGallery(subscriber, 0), "3").Html);
@@ -156,6 +157,10 @@ namespace LanraVexGallery.Tests
             Response paged = site.PostBack("/Default.aspx?tabid=13", other, "ctr13$gvNestedPaging|Page$2");
             Assert.Equal(new[] { "Night" }, Galleries(paged));
             Assert.Equal(new[] { 10, 11 }, Items(paged, 13));
+            string address = "/Default.aspx?tabid=13&nb=2&nbm=13";
+            Response back = site.PostBack(address, site.Get(address), "ctr13$lbBackTop");
+            Response reopened = site.PostBack(address, back, OpenGallery(back, 0));
+            Assert.Equal(new[] { 15, 16 }, Items(site.PostBack(address, reopened, "ctr13$btnNext", button: true), 13));
         }
 
         [Fact]
