@@ -500,8 +500,8 @@ namespace LanraVex.Modules.LanraVexGallery
             dlTableGallery.DataSource = objPageSource;
             gvTGPagination.PageSize = int.Parse(lightboxGallerySettings.TGItemsPerPage);
             gvTGPagination.Width = dlTableGallery.Width;
-            // Next is enabled only when there is more than one page. Prev is set after binding
-            // from IsFirstPage.
+            // Next is enabled only when there is more than one page. After binding, Prev and Next
+            // are set from IsFirstPage and IsLastPage.
             if (objPageSource.Count > int.Parse(lightboxGallerySettings.TGItemsPerPage))
             {
                 btnNext.Enabled = true;
