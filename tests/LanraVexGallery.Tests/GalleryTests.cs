@@ -159,8 +159,10 @@ namespace LanraVexGallery.Tests
             Assert.Equal(new[] { 10, 11 }, Items(paged, 13));
             string address = "/Default.aspx?tabid=13&nb=2&nbm=13";
             Response back = site.PostBack(address, site.Get(address), "ctr13$lbBackTop");
+            Assert.Equal(Galleries(list), Galleries(back));
             Response reopened = site.PostBack(address, back, OpenGallery(back, 0));
             Assert.Equal(new[] { 15, 16 }, Items(site.PostBack(address, reopened, "ctr13$btnNext", button: true), 13));
+            Assert.Equal(Galleries(list), Galleries(site.PostBack(address, reopened, "ctr13$lbBCTOPGallery")));
         }
 
         [Fact]
