@@ -74,14 +74,17 @@ namespace LanraVex.Modules.LanraVexGallery
             dlNestedCategory.DataSource = objNestedPageSource;
             dlNestedCategory.DataBind();
 
-            // The pager grid is bound and shown only when there is more than one page. With one
-            // page it keeps any earlier binding and visibility.
+            // The pager grid is bound and shown only when there is more than one page.
             if (objNestedPageSource.PageCount > 1)
             {
                 pnlNestedGalleries.Visible = true;
                 gvNestedPaging.Visible = true;
                 gvNestedPaging.DataSource = dsGalleriesToshow;
                 gvNestedPaging.DataBind();
+            }
+            else
+            {
+                gvNestedPaging.Visible = false;
             }
 
             // The breadcrumb shows the category of the module's gallery, which Page_Load keeps in
@@ -142,6 +145,7 @@ namespace LanraVex.Modules.LanraVexGallery
             {
                 string currPage = this.ViewState["TGPageIndex"] as string;
                 objPageSource.DataSource = this.dsImages.Tables[0].DefaultView;
+                objPageSource.AllowPaging = true;
                 objPageSource.PageSize = int.Parse(this.lightboxGallerySettings.TGItemsPerPage);
                 // Start at 0 so that Prev on the first page stays on page 0 instead of going to
                 // -1.
@@ -218,7 +222,7 @@ namespace LanraVex.Modules.LanraVexGallery
                             string value = Request.QueryString[key];
                             if (!StringHelpers.IsXSSAttack(value))
                             {
-                                parms = parms + key + "=" + value + "&";
+                                parms = parms + key + "=" + Server.UrlEncode(value) + "&";
                             }
                         }
 
@@ -327,9 +331,9 @@ namespace LanraVex.Modules.LanraVexGallery
 
                 foreach (DataRow row in dsUploadRoles.Tables[0].Rows)
                 {
-                    // Role names are joined with a trailing comma, which gives the list format
+                    // Role names are joined with a trailing semicolon, which gives the list format
                     // IsInRoles expects. With no rows the string is empty.
-                    roles = roles + row.ItemArray[0].ToString() + ",";
+                    roles = roles + row.ItemArray[0].ToString() + ";";
                 }
 
                 if (DotNetNuke.Security.PortalSecurity.IsInRoles(roles))
@@ -370,7 +374,7 @@ namespace LanraVex.Modules.LanraVexGallery
 
                         foreach (DataRow row in dsApproveRoles.Tables[0].Rows)
                         {
-                            roles2 = roles2 + row.ItemArray[0].ToString() + ",";
+                            roles2 = roles2 + row.ItemArray[0].ToString() + ";";
                         }
 
                         // Portal administrators see the approve link even when they hold no
@@ -419,7 +423,7 @@ namespace LanraVex.Modules.LanraVexGallery
                             string value = Request.QueryString[key];
                             if (!StringHelpers.IsXSSAttack(value))
                             {
-                                parms = parms + key + "=" + value + "&";
+                                parms = parms + key + "=" + Server.UrlEncode(value) + "&";
                             }
                         }
 

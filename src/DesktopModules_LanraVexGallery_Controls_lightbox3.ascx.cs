@@ -78,7 +78,7 @@ namespace LanraVex.Modules.LanraVexGallery
             if (procitano == false)
             {
              StringBuilder builder = new StringBuilder();
-             Random random = new Random();
+             Random random = new Random(Guid.NewGuid().GetHashCode());
              for (int i = 0; i < 10; i++)
              { // kreiramo ime
              // Character codes 65 to 90 give ten uppercase letters A to Z.
@@ -101,7 +101,7 @@ namespace LanraVex.Modules.LanraVexGallery
 
         protected string Getidname2()
         {
-            Random random2 = new Random();
+            Random random2 = new Random(Guid.NewGuid().GetHashCode());
             return random2.Next().ToString();
         }
 

@@ -33,14 +33,14 @@ namespace LanraVex.Modules.LanraVexGallery
         #region "Page Load"
         protected void Page_Load(object sender, EventArgs e)
         {
-            // Any exception below lands in the empty catch at the end of the method. The page then
-            // renders with whatever was set up before the failure.
+            // Any exception below lands in the catch at the end of the method, which hands it to the
+            // host to log. The page then renders with whatever was set up before the failure.
             try
             {
 
                 // && binds tighter than ||, so this reads as (IE with major version 10) or (a user
                 // agent naming MSIE 6 to 9).
-                if (Request.Browser.Type.ToLower() == "ie" && Request.Browser.MajorVersion == 10 || System.Text.RegularExpressions.Regex.IsMatch(Request.UserAgent, "MSIE 6|MSIE 7|MSIE 8|MSIE 9"))
+                if (Request.Browser.Type.ToLower() == "ie" && Request.Browser.MajorVersion == 10 || System.Text.RegularExpressions.Regex.IsMatch(Request.UserAgent ?? "", "MSIE 6|MSIE 7|MSIE 8|MSIE 9"))
                 {
                     // Page.FindControl searches only the page's own naming container. If the div
                     // is not found there, root is null and the script is not added.
@@ -583,7 +583,7 @@ namespace LanraVex.Modules.LanraVexGallery
 
                     if (lightboxGallerySettings.HideEffect == "bounce" || lightboxGallerySettings.HideEffect == "shake")
                     {
-                        lightboxGallerySettings.HideEffect = "'" + lightboxGallerySettings.ShowEffect.ToString() + "',   { times: 3 },";
+                        lightboxGallerySettings.HideEffect = "'" + lightboxGallerySettings.HideEffect.ToString() + "',   { times: 3 },";
                     }
                     else
                     {
@@ -878,7 +878,7 @@ namespace LanraVex.Modules.LanraVexGallery
                         lightboxGallerySettings.InfoButton = "false";
                     }
 
-                    if (PlayOnLoad == "None")
+                    if (PlayOnLoad == "none")
                     {
                         PlayOnLoad = "true";
                     }
@@ -935,7 +935,7 @@ namespace LanraVex.Modules.LanraVexGallery
                     // Strips everything from the last dot onward, for example "theme-teal.css"
                     // becomes "theme-teal". The value must contain a dot.
                     LightboxFullscreenTheme = lightboxGallerySettings.LightboxFullscreenTheme.Substring(0, lightboxGallerySettings.LightboxFullscreenTheme.LastIndexOf('.'));
-                    if (LightBoxSlideShow == "None")
+                    if (LightBoxSlideShow == "none")
                     {
                         LightBoxSlideShow = lightboxGallerySettings.LightBoxSlideShowInterval;
                     }
@@ -1106,7 +1106,7 @@ namespace LanraVex.Modules.LanraVexGallery
 
 
             }
-            catch (Exception) { }
+            catch (Exception exc) { Exceptions.ProcessModuleLoadException(this, exc); }
         }
         #endregion
     }

@@ -22,6 +22,7 @@ namespace LanraVex.Modules.LanraVexGallery
         /// </summary>
         protected override void OnPreRender(EventArgs e)
         {
+            base.OnPreRender(e);
             // register modules css and js
             ResourceManager resManager = new ResourceManager(this.Page);
 
@@ -171,9 +172,8 @@ namespace LanraVex.Modules.LanraVexGallery
                 // is dropped), and trimming two characters below leaves "a', 'b',".
                 galleryNames = galleryNames + item + "', '";
             }
-            // With no entries in NGGalleriesToShow, galleryNames is empty and Substring throws
-            // ArgumentOutOfRangeException.
-            galleryNames = galleryNames.Substring(0, galleryNames.Length - 2);
+            // With no entries in NGGalleriesToShow, galleryNames stays empty and no gallery is listed.
+            galleryNames = galleryNames.Substring(0, Math.Max(galleryNames.Length - 2, 0));
             dsGalleriesToshow = DataAcess.SelectGalleryListWithPermissions(PortalId, ModuleId, galleryNames, lightboxGallerySettings.NestedSorting, lightboxGallerySettings.NestedSortingAscType, UserId, localecode);
 
             // The breadcrumb shows the category of the module's gallery, which Page_Load keeps in ViewState.
@@ -201,11 +201,14 @@ namespace LanraVex.Modules.LanraVexGallery
             gvNestedPaging.DataSource = dsGalleriesToshow;
             gvNestedPaging.DataBind();
 
-            // The pager is only ever shown here, never hidden, so with one page it keeps whatever
-            // visibility it already had.
+            // The pager is shown only when there is more than one page.
             if (objNestedPageSource.PageCount > 1)
             {
                 gvNestedPaging.Visible = true;
+            }
+            else
+            {
+                gvNestedPaging.Visible = false;
             }
         }
     }

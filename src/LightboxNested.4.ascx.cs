@@ -231,7 +231,7 @@ namespace LanraVex.Modules.LanraVexGallery
                 drLanraVexGallery["facebookPublish"] = GetFacbookIframeLikeButton(drLanraVexGallery["mediaID"]);
                 drLanraVexGallery["googlePlus"] = GetGooglePlusButton(drLanraVexGallery["mediaID"]);
                 drLanraVexGallery["twitterButton"] = GetTwitterButton(drLanraVexGallery["mediaID"]);
-                drLanraVexGallery["pinterestButton"] = GetPinterestButton(drLanraVexGallery["mediaID"], drLanraVexGallery["videoID"], drLanraVexGallery["resourceURL"], drLanraVexGallery["mediaExt"], drLanraVexGallery["description"]);
+                drLanraVexGallery["pinterestButton"] = GetPinterestButton(drLanraVexGallery["mediaID"], drLanraVexGallery["videoID"], drLanraVexGallery["resourceURL"], drLanraVexGallery["MediaType"], drLanraVexGallery["description"]);
 
                 drLanraVexGallery["rowIndex"] = rowIndex;
                 if (lbType == LightBoxType.LanraVex)
@@ -288,7 +288,7 @@ namespace LanraVex.Modules.LanraVexGallery
                             // height in the query.
                             strFlashWidth = strFlashWidth.Substring(0, strFlashWidth.IndexOf("&"));
 
-                            strFlashHeight = flashPath.Substring(flashPath.IndexOf("&height=") + 7);
+                            strFlashHeight = flashPath.Substring(flashPath.IndexOf("&height=") + 8);
 
                             // The query string is dropped, so the player gets only the file path
                             // and the size goes in mWidth and mHeight.
@@ -347,6 +347,7 @@ namespace LanraVex.Modules.LanraVexGallery
                     // whatever the page culture is.
                     edItem.ratingValue = ((decimal)drLanraVexGallery["rating"]).ToString(System.Globalization.CultureInfo.InvariantCulture);
 
+                    edItem.journaID = null;
                     if (drLanraVexGallery["journalID"] != DBNull.Value)
                     {
                         edItem.journaID = new Nullable<int>(System.Convert.ToInt32(drLanraVexGallery["journalID"]));
@@ -375,10 +376,9 @@ namespace LanraVex.Modules.LanraVexGallery
                     var smbItem = GenerateSmbLightItem(drLanraVexGallery, smbLightSettings, CurrentPageQueryStrings, useFriendlyUrls, base.PortalId, base.TabId, ref loadFlwPlayer5, ref loadAudioJS);
                     if (smbItem != null)
                     {
-                        // The test uses rowIndex, not a count of items written. If
-                        // GenerateSmbLightItem returns null for the first row, the next item still
-                        // gets a leading comma, so the array literal starts with ",".
-                        if (rowIndex != 0)
+                        // The comma goes before every item but the first written, so rows for
+                        // which GenerateSmbLightItem returns null leave no empty entry.
+                        if (edsLightboxItemJavaScript[edsLightboxItemJavaScript.Length - 1] != '[')
                         {
                             edsLightboxItemJavaScript.Append(",");
                         }
@@ -502,7 +502,7 @@ namespace LanraVex.Modules.LanraVexGallery
             gvTGPagination.Width = dlTableGallery.Width;
             // Next is enabled only when there is more than one page. After binding, Prev and Next
             // are set from IsFirstPage and IsLastPage.
-            if (objPageSource.Count > int.Parse(lightboxGallerySettings.TGItemsPerPage))
+            if (objPageSource.DataSourceCount > int.Parse(lightboxGallerySettings.TGItemsPerPage))
             {
                 btnNext.Enabled = true;
             }

@@ -43,9 +43,9 @@ namespace LanraVex.Modules.LanraVexGallery
             }
             else if(_url.ToLowerInvariant().Contains("/document/"))
             {
-                // The whole URL, settings included, is encoded so it travels as the single image
-                // parameter.
-                var url = Server.UrlEncode(_url);
+                // The URL without its settings is encoded so it travels as the single image
+                // parameter; the settings follow it.
+                var url = Server.UrlEncode(objUrl.ToString());
 
                 if(_url.Contains("vimeo.com")) url = url + "&" + videosettings;
                 else url = url + "?" + videosettings;
@@ -261,21 +261,20 @@ namespace LanraVex.Modules.LanraVexGallery
                                 _ColumnIndex = 8;
                             }
 
-                            Bitmap _sourceImage = new Bitmap(Server.MapPath(_getGallery1.Tables[0].Rows[0].ItemArray[_ColumnIndex].ToString()));
-
-                            // When proportional resizing is off, the thumbnail is resized and
-                            // cropped to NGThumbWidth x NGThumbHeight; otherwise
-                            // GenerateViewerThumb is used.
-                            if(lightboxGallerySettings.NGGalResizeProportionally == "False")
+                            using (Bitmap _sourceImage = new Bitmap(Server.MapPath(_getGallery1.Tables[0].Rows[0].ItemArray[_ColumnIndex].ToString())))
                             {
-                                ImageCreation.SmartResizeAndCrop(PortalSettings.HomeDirectoryMapPath, PortalSettings.HomeDirectory, Server.MapPath(_getGallery1.Tables[0].Rows[0].ItemArray[_ColumnIndex].ToString()), ModuleId, lightboxGallerySettings.DisplayType, int.Parse(lightboxGallerySettings.NGThumbWidth), int.Parse(lightboxGallerySettings.NGThumbHeight), _getGallery1.Tables[0].Rows[0].ItemArray[4].ToString() + "_ss", Convert.ToInt32(lightboxGallerySettings.JpegQuality), false, 95);
+                                // When proportional resizing is off, the thumbnail is resized and
+                                // cropped to NGThumbWidth x NGThumbHeight; otherwise
+                                // GenerateViewerThumb is used.
+                                if(lightboxGallerySettings.NGGalResizeProportionally == "False")
+                                {
+                                    ImageCreation.SmartResizeAndCrop(PortalSettings.HomeDirectoryMapPath, PortalSettings.HomeDirectory, Server.MapPath(_getGallery1.Tables[0].Rows[0].ItemArray[_ColumnIndex].ToString()), ModuleId, lightboxGallerySettings.DisplayType, int.Parse(lightboxGallerySettings.NGThumbWidth), int.Parse(lightboxGallerySettings.NGThumbHeight), _getGallery1.Tables[0].Rows[0].ItemArray[4].ToString() + "_ss", Convert.ToInt32(lightboxGallerySettings.JpegQuality), false, 95);
+                                }
+                                else
+                                {
+                                    ImageCreation.GenerateViewerThumb(PortalSettings.HomeDirectoryMapPath, PortalSettings.HomeDirectory, Server.MapPath(_getGallery1.Tables[0].Rows[0].ItemArray[_ColumnIndex].ToString()), ModuleId, lightboxGallerySettings.DisplayType, int.Parse(lightboxGallerySettings.NGThumbWidth), int.Parse(lightboxGallerySettings.NGThumbHeight), _getGallery1.Tables[0].Rows[0].ItemArray[4].ToString() + "_ss", Convert.ToInt32(lightboxGallerySettings.JpegQuality), false, 95);
+                                }
                             }
-                            else
-                            {
-                                ImageCreation.GenerateViewerThumb(PortalSettings.HomeDirectoryMapPath, PortalSettings.HomeDirectory, Server.MapPath(_getGallery1.Tables[0].Rows[0].ItemArray[_ColumnIndex].ToString()), ModuleId, lightboxGallerySettings.DisplayType, int.Parse(lightboxGallerySettings.NGThumbWidth), int.Parse(lightboxGallerySettings.NGThumbHeight), _getGallery1.Tables[0].Rows[0].ItemArray[4].ToString() + "_ss", Convert.ToInt32(lightboxGallerySettings.JpegQuality), false, 95);
-                            }
-
-                            _sourceImage.Dispose();
                         }
 
                         _getGallery1.Dispose();
@@ -349,7 +348,7 @@ namespace LanraVex.Modules.LanraVexGallery
         protected string TargetWin()
         {
             string _target = "";
-            if(lightboxGallerySettings.NewWindow == "False")
+            if(lightboxGallerySettings.NewWindow == "True")
             {
                 _target = "_blank";
             }

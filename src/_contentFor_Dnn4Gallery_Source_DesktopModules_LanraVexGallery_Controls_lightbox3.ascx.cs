@@ -281,14 +281,14 @@ namespace LanraVex.Modules.LanraVexGallery
             int oImgID = System.Convert.ToInt32(oPictureID);
 
 
-            strQueryStrings = strQueryStrings + "edslb" + oImgID + "=" + ModuleId;
+            strQueryStrings = strQueryStrings + "edslb" + ModuleId + "=" + oImgID + "&";
 
 
 
             string[] objURLSplitQuery = strQueryStrings.Split('&'.ToString().ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
             string strURL = "";
             string strPathOut = DotNetNuke.Common.Globals.NavigateURL(strURL, new string[] { "" });
-            strPathOut = strPathOut + "?" + strQueryStrings;
+            strPathOut = strPathOut + (strPathOut.Contains("?") ? "&" : "?") + strQueryStrings;
 
             return strPathOut;
         }
@@ -332,7 +332,6 @@ namespace LanraVex.Modules.LanraVexGallery
                 if (!string.IsNullOrEmpty(mediaURL))
                 {
                     mediaURL = "?" + mediaURL.Remove(mediaURL.Length - 1);
-                    mediaURL = mediaURL.Replace("&", "?");
                 }
 
                 mediaURL = FriendlyUrlProvider.Instance().FriendlyUrl(new TabController().GetTab(TabId, PortalId, false), "/tabid/" + TabId.ToString() + mediaURL);
@@ -442,7 +441,7 @@ namespace LanraVex.Modules.LanraVexGallery
             {
                 int oImgID = Convert.ToInt32(oPictureID);
 
-                strLikeButton = "<a href=\"http://pinterest.com/pin/create/[Button]/?media=[MEDIAURL]&url=[URL]&description=" + Description + "\" class=\"pin-it-button\" count-layout=\"horizontal\">Pin It</a>";
+                strLikeButton = "<a href=\"http://pinterest.com/pin/create/[Button]/?media=[MEDIAURL]&url=[URL]&description=" + Server.UrlEncode(Description.ToString()) + "\" class=\"pin-it-button\" count-layout=\"horizontal\">Pin It</a>";
 
 
                 string strURL = GetMediaURLBackLink(oPictureID);
@@ -454,16 +453,16 @@ namespace LanraVex.Modules.LanraVexGallery
                 string strFilepath = "";
                 if (MediaType.ToString() == "Pic")
                 {
-                    strFilepath = System.Web.HttpContext.Current.Request.Url.Scheme + "://" + System.Web.HttpContext.Current.Request.Url.Authority + System.Web.HttpContext.Current.Request.ApplicationPath + oFileNme.ToString();
+                    strFilepath = System.Web.HttpContext.Current.Request.Url.Scheme + "://" + System.Web.HttpContext.Current.Request.Url.Authority + oFileNme.ToString();
                 }
                 else
                 {
-                    strFilepath = System.Web.HttpContext.Current.Request.Url.Scheme + "://" + System.Web.HttpContext.Current.Request.Url.Authority + System.Web.HttpContext.Current.Request.ApplicationPath + ThumbURl.ToString();
+                    strFilepath = System.Web.HttpContext.Current.Request.Url.Scheme + "://" + System.Web.HttpContext.Current.Request.Url.Authority + ThumbURl.ToString();
                 }
 
 
 
-                strPathOut += "&media=" + Server.UrlEncode(strFilepath);
+                strLikeButton = strLikeButton.Replace("[Button]", "button").Replace("[MEDIAURL]", Server.UrlEncode(strFilepath));
 
                 strLikeButton = strLikeButton.Replace("[URL]", strPathOut);
             }

@@ -48,7 +48,7 @@ namespace DotNetNuke.Security
 {
     public static class PortalSecurity
     {
-        // roles: comma-separated list (callers end it with ','); true if any one applies.
+        // roles: semicolon-separated list (callers end it with ';'); true if any one applies.
         public static bool IsInRoles(string roles)
         {
             UserInfo user = UserController.GetCurrentUserInfo();
@@ -56,7 +56,7 @@ namespace DotNetNuke.Security
             {
                 return true;
             }
-            foreach (string entry in (roles ?? "").Split(','))
+            foreach (string entry in (roles ?? "").Split(';'))
             {
                 string role = entry.Trim();
                 if (role.Length == 0)

@@ -2,7 +2,6 @@
 // Namespace placeholders: the module only names these namespaces in `using` lines.
 namespace DotNetNuke.Common.Utilities { internal class Placeholder { } }
 namespace DotNetNuke.Entities.Modules.Actions { internal class Placeholder { } }
-namespace DotNetNuke.Services.Exceptions { internal class Placeholder { } }
 namespace DotNetNuke.Security.Roles { internal class Placeholder { } }
 namespace DotNetNuke.Security.Membership { internal class Placeholder { } }
 namespace DotNetNuke.Instrumentation { internal class Placeholder { } }

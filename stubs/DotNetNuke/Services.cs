@@ -1,5 +1,5 @@
 // Plain stand-in for the DotNetNuke host (which cannot be had here), not the real product:
-// string lookup in the module's resource files and plain friendly URLs.
+// string lookup in the module's resource files, plain friendly URLs and an event log of module load errors.
 using System;
 using System.Collections.Generic;
 using System.Configuration;
@@ -95,7 +95,7 @@ namespace DotNetNuke.Services.Url.FriendlyUrl
             return instance;
         }
 
-        // "/tabid/5?a=1?b=2" -> "<app>/Default.aspx?tabid=5&a=1&b=2"
+        // "/tabid/5?a=1&b=2" -> "<app>/Default.aspx?tabid=5&a=1&b=2"
         public string FriendlyUrl(TabInfo tab, string path)
         {
             if (path.StartsWith("/tabid/", StringComparison.OrdinalIgnoreCase))
@@ -103,6 +103,18 @@ namespace DotNetNuke.Services.Url.FriendlyUrl
                 path = "?tabid=" + path.Substring("/tabid/".Length).Replace('?', '&');
             }
             return VirtualPathUtility.ToAbsolute("~/Default.aspx") + path;
+        }
+    }
+}
+
+namespace DotNetNuke.Services.Exceptions
+{
+    public static class Exceptions
+    {
+        // The host writes the error to its event log (here App_Data/EventLog.txt); the module renders as far as it got.
+        public static void ProcessModuleLoadException(System.Web.UI.Control ctrl, Exception exc)
+        {
+            File.AppendAllText(HostingEnvironment.MapPath("~/App_Data/EventLog.txt"), DateTime.Now.ToString("s") + " " + ctrl.ID + " " + exc + Environment.NewLine);
         }
     }
 }

@@ -2,6 +2,7 @@
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using System.Web;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -36,8 +37,14 @@ namespace LanraVexGallery.Tests
             Assert.Contains("class=\"lbn-mediatitle\">Alpha<", page.Html);
             Assert.Contains("class=\"lbn-mediadescription\">First<", page.Html);
             Assert.Equal(3, Regex.Matches(page.Html, "class=\"twitter-share-button\"").Count);
+            Assert.Contains("data-url=\"/Default.aspx?tabid=10&amp;tabid=10&amp;edslb10=1&amp;edslb10=1&amp;\"", page.Html);
+            string pin = Regex.Match(site.Get("/Default.aspx?tabid=11").Html, "<a href=\"(http://pinterest[^\"]*)\"").Groups[1].Value;
+            Assert.Matches("^" + Regex.Escape("http://pinterest.com/pin/create/button/?media=http%3a%2f%2f") + "[^%]+" + Regex.Escape(HttpUtility.UrlEncode("/Portals/0/t/p.png") + "&url="
+                + HttpUtility.UrlEncode("/Default.aspx?tabid=11&tabid=11&edslb11=16&edslb11=16&") + "&description=" + HttpUtility.UrlEncode("Twelfth, \"the last\"")) + "$", pin);
             Assert.DoesNotContain("g-plusone", page.Html);
             Assert.Single(Regex.Matches(page.Html, "class=\"lbn-download\"").Cast<Match>());
+            site.Get("/Default.aspx?tabid=22");
+            Assert.Contains(" ctr22 System.NullReferenceException", File.ReadAllText(Path.Combine(site.Root, "App_Data/EventLog.txt")));
         }
 
         [Fact]
@@ -67,6 +74,8 @@ namespace LanraVexGallery.Tests
             Assert.Equal("First", (string)first["description"]);
             Assert.Equal("4", (string)first["ratingValue"]);
             Assert.Null(first["downloadUrl"]);
+            Assert.Equal(5, (int)first["journaID"]);
+            Assert.Null(JObject.Parse(Regex.Match(anonymous, "(\\{\"moduleID\":12,[^{}]*\"mediaID\":2,[^{}]*\\})").Groups[1].Value)["journaID"]);
             Assert.Contains("imagedown.axd", site.Get("/Default.aspx?tabid=12", "2").Html);
             Assert.Matches("\"mediaID\":17,[^{}]*\"itemResource\":\"/Portals/0/t/q.mp4\"", site.Get("/Default.aspx?tabid=21").Html);
         }
@@ -259,6 +268,9 @@ namespace LanraVexGallery.Tests
         {
             Assert.Equal(new[] { "Animals", "Night" }, Galleries(site.Get("/Default.aspx?tabid=14")));
             Assert.Equal(new[] { "Animals", "Night" }, Galleries(site.Get("/Default.aspx?tabid=20")));
+            Response none = site.Get("/Default.aspx?tabid=23");
+            Assert.Empty(Galleries(none));
+            Assert.Contains(">Nature</a>", none.Html);
         }
 
         [Fact]

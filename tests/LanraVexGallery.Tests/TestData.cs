@@ -16,7 +16,7 @@ namespace LanraVexGallery.Tests
         public static readonly Dictionary<int, string> Modules = new Dictionary<int, string>
         {
             { 10, "" },
-            { 11, "LightboxSelection=3&MediaSorting=Title&MediaSortingAscType=DESC&DownloadRoles=Unauthenticated Users&UseViewAsDownload=True" },
+            { 11, "LightboxSelection=3&MediaSorting=Title&MediaSortingAscType=DESC&DownloadRoles=Unauthenticated Users&UseViewAsDownload=True&ShowPinterest=True" },
             { 12, "LightboxSelection=1" },
             { 13, "DisplayNestedGalleries=True&NGShowAllGalleries=True&NGCategoryItems=2" },
             { 14, "DisplayNestedGalleries=True&NGShowAllGalleries=False&NGGalleriesToShow=2;4&LbNestedbackButtonPos=Top" },
@@ -27,6 +27,8 @@ namespace LanraVexGallery.Tests
             { 19, "RandomizeMedia=True" },
             { 20, "DisplayNestedGalleries=True&NGShowAllGalleries=False&NGGalleriesToShow=Animals;Night" },
             { 21, "LightboxSelection=1&GalleryID=4" },
+            { 22, "GalleryID=" },
+            { 23, "DisplayNestedGalleries=True&NGShowAllGalleries=False&NGGalleriesToShow=;" },
         };
 
         public const string Sql = @"
@@ -46,12 +48,13 @@ INSERT INTO LVG_Media (MediaID, GalleryID, MediaType, Title, Description, FilePa
  (9, 1, 'Audio', 'India', 'A song', '/Portals/0/t/i.mp3', 'i.mp3', 'i.png', '', 0, '', 2, 9),
  (14, 1, 'Pic', 'November', 'Tenth', '/Portals/0/t/n.png', 'n.png', 'n.png', '', 0, '', 2, 10),
  (15, 1, 'Pic', 'Oscar', 'Eleventh', '/Portals/0/t/o.png', 'o.png', 'o.png', '', 0, '', 2, 11),
- (16, 1, 'Pic', 'Papa', 'Twelfth', '/Portals/0/t/p.png', 'p.png', 'p.png', '', 0, '', 2, 12),
+ (16, 1, 'Pic', 'Papa', 'Twelfth, ""the last""', '/Portals/0/t/p.png', 'p.png', 'p.png', '', 0, '', 2, 12),
  (10, 2, 'Pic', 'Juliet', 'Fox', '/Portals/0/t/j.png', 'j.png', 'j.png', '', 0, '', 2, 1),
  (11, 2, 'Pic', 'Kilo', 'Owl', '/Portals/0/t/k.png', 'k.png', 'k.png', '', 0, '', 2, 2),
  (12, 3, 'Pic', 'Lima', 'Market', '/Portals/0/t/l.png', 'l.png', 'l.png', '', 0, '', 2, 1),
  (13, 4, 'Pic', 'Mike', 'Skyline', '/Portals/0/t/m.png', 'm.png', 'm.png', '', 0, '', 2, 1),
  (17, 4, 'Video', 'Quebec', 'Tram', '/Portals/0/t/q.mp4', 'q.mp4', 'q.png', '', 0, 'width=640;height=360', 2, 2);
+UPDATE LVG_Media SET JournalID = 5 WHERE MediaID = 1;
 INSERT INTO LVG_Rating VALUES (1, 2, 4);
 INSERT INTO LVG_CategoryLocalization VALUES (1, 'de-DE', 'Natur', 'Offenes Land');
 INSERT INTO LVG_GalleryLocalization VALUES (1, 'de-DE', 'Landschaften', 'Huegel und Seen');
