@@ -95,12 +95,14 @@ namespace DotNetNuke.Services.Url.FriendlyUrl
             return instance;
         }
 
-        // "/tabid/5?a=1&b=2" -> "<app>/Default.aspx?tabid=5&a=1&b=2"
+        // "/tabid/5?a=1&b=2" -> "<app>/Default.aspx?tabid=5&a=1&b=2"; only the "?" after the tab id joins the query.
         public string FriendlyUrl(TabInfo tab, string path)
         {
             if (path.StartsWith("/tabid/", StringComparison.OrdinalIgnoreCase))
             {
-                path = "?tabid=" + path.Substring("/tabid/".Length).Replace('?', '&');
+                string rest = path.Substring("/tabid/".Length);
+                int query = rest.IndexOf('?');
+                path = "?tabid=" + (query < 0 ? rest : rest.Substring(0, query) + "&" + rest.Substring(query + 1));
             }
             return VirtualPathUtility.ToAbsolute("~/Default.aspx") + path;
         }
