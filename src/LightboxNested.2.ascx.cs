@@ -112,19 +112,19 @@ namespace LanraVex.Modules.LanraVexGallery
                 #region "Check if mobile browser is being used"
                 // Matching is case-insensitive because the agent string is lowercased. These
                 // checks only ever set isHTML5 to true, so other agents keep its starting value.
-                if (Request.UserAgent.ToLowerInvariant().Contains("android"))
+                if ((Request.UserAgent ?? "").ToLowerInvariant().Contains("android"))
                 {
                     isHTML5 = true;
                 }
-                if (Request.UserAgent.ToLowerInvariant().Contains("blackberry"))
+                if ((Request.UserAgent ?? "").ToLowerInvariant().Contains("blackberry"))
                 {
                     isHTML5 = true;
                 }
-                if (Request.UserAgent.ToLowerInvariant().Contains("iphone"))
+                if ((Request.UserAgent ?? "").ToLowerInvariant().Contains("iphone"))
                 {
                     isHTML5 = true;
                 }
-                if (Request.UserAgent.ToLowerInvariant().Contains("ipad"))
+                if ((Request.UserAgent ?? "").ToLowerInvariant().Contains("ipad"))
                 {
                     isHTML5 = true;
                 }
