@@ -95,7 +95,7 @@ namespace LanraVex.Modules.LanraVexGallery
                     {
                         resManager.ExplicitlyRegisterScript("//platform.linkedin.com/in.js");
                     }
-                    if (socialMediaController.smbMainSettings.ShowPinterst)
+                    if (socialMediaController.smbMainSettings.ShowPinterest)
                     {
                         resManager.ExplicitlyRegisterScript("//assets.pinterest.com/js/pinit.js");
                     }
@@ -146,7 +146,7 @@ namespace LanraVex.Modules.LanraVexGallery
                     {
                         resManager.ExplicitlyRegisterScript("//platform.linkedin.com/in.js");
                     }
-                    if (smbLightSettings.ShowPinterst)
+                    if (smbLightSettings.ShowPinterest)
                     {
                         resManager.ExplicitlyRegisterScript("//assets.pinterest.com/js/pinit.js");
                     }

@@ -75,7 +75,7 @@ namespace LanraVex.Modules.LanraVexGallery
           * call we create random id, then for second calling of this control instead of random id we will use same id as in 
           * previous call with simple counter added on the end of string
           */
-            if (procitano == false)
+            if (idNameStored == false)
             {
              StringBuilder builder = new StringBuilder();
              Random random = new Random(Guid.NewGuid().GetHashCode());
@@ -85,16 +85,16 @@ namespace LanraVex.Modules.LanraVexGallery
              char ch = Convert.ToChar(Convert.ToInt32(Math.Floor(26 * random.NextDouble() + 65)));
              builder.Append(ch);
              }
-            SomeCounter = SomeCounter + 1;
+            idNameCounter = idNameCounter + 1;
 
             // now we get double value, id of id stored and then attached counter
-            ViewState["random31"] = builder.ToString() + SomeCounter.ToString();
-            procitano = true;
-            return builder.ToString() + SomeCounter.ToString();
+            ViewState["random31"] = builder.ToString() + idNameCounter.ToString();
+            idNameStored = true;
+            return builder.ToString() + idNameCounter.ToString();
             }
             else
             {
-                procitano = false;
+                idNameStored = false;
             return ViewState["random31"] as string;
             }
         }

@@ -61,27 +61,27 @@ namespace LanraVex.Modules.LanraVexGallery
             return DotNetNuke.Common.Globals.NavigateURL("", _urlParam);
         }
 
-        protected string GetLighboxNestedURL()
+        protected string GetLightboxNestedURL()
         {
-            string _LighboxNested = "";
+            string _lightboxNestedURL = "";
 
             if(NestedGalleries)
             {
                 // "do=view&image=..." is passed as one parameter, so the '&' ends up inside the
                 // generated URL.
                 string[] _urlParam = new string[] { "do=view&image=" + ViewState["mGallId"], "module=" + ModuleId.ToString() };
-                _LighboxNested = DotNetNuke.Common.Globals.NavigateURL("", _urlParam);
+                _lightboxNestedURL = DotNetNuke.Common.Globals.NavigateURL("", _urlParam);
                 // With friendly URLs, any result not in the default.aspx? form is made absolute by
                 // prefixing the request host.
-                if(DotNetNuke.Entities.Host.Host.UseFriendlyUrls && !_LighboxNested.ToLowerInvariant().StartsWith("/default.aspx?") && !_LighboxNested.ToLowerInvariant().StartsWith("default.aspx?"))
+                if(DotNetNuke.Entities.Host.Host.UseFriendlyUrls && !_lightboxNestedURL.ToLowerInvariant().StartsWith("/default.aspx?") && !_lightboxNestedURL.ToLowerInvariant().StartsWith("default.aspx?"))
                 {
-                    _LighboxNested = DotNetNuke.Common.Globals.AddHTTP(Request.Url.Host + _LighboxNested);
+                    _lightboxNestedURL = DotNetNuke.Common.Globals.AddHTTP(Request.Url.Host + _lightboxNestedURL);
                 }
             }
-            return _LighboxNested;
+            return _lightboxNestedURL;
         }
         
-        protected string GetLighboxImageDownURL(object oHiresImage, object oNormalImage)
+        protected string GetLightboxImageDownURL(object oHiresImage, object oNormalImage)
         {
             string _downURL = "";
 
@@ -195,7 +195,7 @@ namespace LanraVex.Modules.LanraVexGallery
         {
             if(showDownloadLink)
             {
-                // These conditions match GetLighboxImageDownURL, so the link is shown exactly when
+                // These conditions match GetLightboxImageDownURL, so the link is shown exactly when
                 // that method produces a URL.
                 if(oHiresImage.ToString().Length > 10 || lightboxGallerySettings.UseViewAsDownload == "True")
                 {
@@ -222,26 +222,26 @@ namespace LanraVex.Modules.LanraVexGallery
             //check to make sure these values aren't null
             if(objGalleryID != null && objGalleryID != DBNull.Value)
             {
-                DataSet _getGallery1 = new DataSet();
+                DataSet _firstMedia = new DataSet();
                 // Only the first row is used; a gallery with no rows throws on Rows[0], which the
                 // catch below swallows.
-                _getGallery1 = DataAcess.GetImagesFromGalleryTop1(PortalId, int.Parse(objGalleryID.ToString()));
+                _firstMedia = DataAcess.GetImagesFromGalleryTop1(PortalId, int.Parse(objGalleryID.ToString()));
                 //If the regenerated image is still there it will be used.
                 try
                 {
                     // For gallery 7 and a column-13 value of "photo.jpg", the name is
                     // ".../LanraVexGalleryThumbs/{ModuleId}/{DisplayType}/7_ssphoto.jpg".
-                    _viewerSingleRegeneratedThumb = PortalSettings.HomeDirectory + "LanraVexGalleryThumbs/" + ModuleId + "/" + lightboxGallerySettings.DisplayType + "/" + objGalleryID.ToString() + "_ss" + _getGallery1.Tables[0].Rows[0].ItemArray[13].ToString();
+                    _viewerSingleRegeneratedThumb = PortalSettings.HomeDirectory + "LanraVexGalleryThumbs/" + ModuleId + "/" + lightboxGallerySettings.DisplayType + "/" + objGalleryID.ToString() + "_ss" + _firstMedia.Tables[0].Rows[0].ItemArray[13].ToString();
 
                     if(System.IO.File.Exists(Server.MapPath(_viewerSingleRegeneratedThumb)))
                     {
-                        _getGallery1.Dispose();
+                        _firstMedia.Dispose();
                         return _viewerSingleRegeneratedThumb;
                     }
                     else
                     {
                         //Check to see if the host user has already generated this slideshow (lets them override the auto created image)
-                        string _viewerSingleRegeneratedThumbAvailable = PortalSettings.HomeDirectory + "LanraVexGalleryThumbs/" + ModuleId.ToString() + "/" + lightboxGallerySettings.DisplayType + "/" + _getGallery1.Tables[0].Rows[0].ItemArray[13].ToString();
+                        string _viewerSingleRegeneratedThumbAvailable = PortalSettings.HomeDirectory + "LanraVexGalleryThumbs/" + ModuleId.ToString() + "/" + lightboxGallerySettings.DisplayType + "/" + _firstMedia.Tables[0].Rows[0].ItemArray[13].ToString();
 
                         if(System.IO.File.Exists(Server.MapPath(_viewerSingleRegeneratedThumbAvailable)))
                         {
@@ -256,28 +256,28 @@ namespace LanraVex.Modules.LanraVexGallery
                             int _ColumnIndex = 9;
                             // When column 11 is "True", the source image is read from column 8
                             // instead of column 9.
-                            if(_getGallery1.Tables[0].Rows[0].ItemArray[11].ToString() == "True")
+                            if(_firstMedia.Tables[0].Rows[0].ItemArray[11].ToString() == "True")
                             {
                                 _ColumnIndex = 8;
                             }
 
-                            using (Bitmap _sourceImage = new Bitmap(Server.MapPath(_getGallery1.Tables[0].Rows[0].ItemArray[_ColumnIndex].ToString())))
+                            using (Bitmap _sourceImage = new Bitmap(Server.MapPath(_firstMedia.Tables[0].Rows[0].ItemArray[_ColumnIndex].ToString())))
                             {
                                 // When proportional resizing is off, the thumbnail is resized and
                                 // cropped to NGThumbWidth x NGThumbHeight; otherwise
                                 // GenerateViewerThumb is used.
                                 if(lightboxGallerySettings.NGGalResizeProportionally == "False")
                                 {
-                                    ImageCreation.SmartResizeAndCrop(PortalSettings.HomeDirectoryMapPath, PortalSettings.HomeDirectory, Server.MapPath(_getGallery1.Tables[0].Rows[0].ItemArray[_ColumnIndex].ToString()), ModuleId, lightboxGallerySettings.DisplayType, int.Parse(lightboxGallerySettings.NGThumbWidth), int.Parse(lightboxGallerySettings.NGThumbHeight), _getGallery1.Tables[0].Rows[0].ItemArray[4].ToString() + "_ss", Convert.ToInt32(lightboxGallerySettings.JpegQuality), false, 95);
+                                    ImageCreation.SmartResizeAndCrop(PortalSettings.HomeDirectoryMapPath, PortalSettings.HomeDirectory, Server.MapPath(_firstMedia.Tables[0].Rows[0].ItemArray[_ColumnIndex].ToString()), ModuleId, lightboxGallerySettings.DisplayType, int.Parse(lightboxGallerySettings.NGThumbWidth), int.Parse(lightboxGallerySettings.NGThumbHeight), _firstMedia.Tables[0].Rows[0].ItemArray[4].ToString() + "_ss", Convert.ToInt32(lightboxGallerySettings.JpegQuality), false, 95);
                                 }
                                 else
                                 {
-                                    ImageCreation.GenerateViewerThumb(PortalSettings.HomeDirectoryMapPath, PortalSettings.HomeDirectory, Server.MapPath(_getGallery1.Tables[0].Rows[0].ItemArray[_ColumnIndex].ToString()), ModuleId, lightboxGallerySettings.DisplayType, int.Parse(lightboxGallerySettings.NGThumbWidth), int.Parse(lightboxGallerySettings.NGThumbHeight), _getGallery1.Tables[0].Rows[0].ItemArray[4].ToString() + "_ss", Convert.ToInt32(lightboxGallerySettings.JpegQuality), false, 95);
+                                    ImageCreation.GenerateViewerThumb(PortalSettings.HomeDirectoryMapPath, PortalSettings.HomeDirectory, Server.MapPath(_firstMedia.Tables[0].Rows[0].ItemArray[_ColumnIndex].ToString()), ModuleId, lightboxGallerySettings.DisplayType, int.Parse(lightboxGallerySettings.NGThumbWidth), int.Parse(lightboxGallerySettings.NGThumbHeight), _firstMedia.Tables[0].Rows[0].ItemArray[4].ToString() + "_ss", Convert.ToInt32(lightboxGallerySettings.JpegQuality), false, 95);
                                 }
                             }
                         }
 
-                        _getGallery1.Dispose();
+                        _firstMedia.Dispose();
 
                         return _viewerSingleRegeneratedThumb;
                     }
@@ -373,11 +373,11 @@ namespace LanraVex.Modules.LanraVexGallery
         /// Types compare exactly and case-sensitively; under HTML5, Embed items are always excluded
         /// here.
         /// </summary>
-        protected bool ToDisplay(string DisplayWhat, object o)
+        protected bool ToDisplay(string DisplayWhat, object oType)
         {
-            if(o != null && o != DBNull.Value)
+            if(oType != null && oType != DBNull.Value)
             {
-                string _type = o.ToString();
+                string _type = oType.ToString();
 
                 if(DisplayWhat == _type)
                 {
@@ -401,10 +401,10 @@ namespace LanraVex.Modules.LanraVexGallery
         }
 
         //HTML5 player only pay attention to html5 videos
-        protected bool ShowHTML5Player(string DisplayWhat, object o)
+        protected bool ShowHTML5Player(string DisplayWhat, object oType)
         {
-            // o must not be null. DBNull gives an empty string and so matches no type.
-            string _type = o.ToString();
+            // oType must not be null. DBNull gives an empty string and so matches no type.
+            string _type = oType.ToString();
 
             if(DisplayWhat == _type && isHTML5)
             {
@@ -418,7 +418,7 @@ namespace LanraVex.Modules.LanraVexGallery
         /// Only non-HTML5 pages show items here. With MovInFlash, items whose objFE is "Embed" or
         /// "embed" are never shown here.
         /// </summary>
-        protected bool ToDisplayVideoFlashMov(string DisplayWhat, object o, object objFE)
+        protected bool ToDisplayVideoFlashMov(string DisplayWhat, object oType, object objFE)
         {
             if(MovInFlash)
             {
@@ -433,9 +433,9 @@ namespace LanraVex.Modules.LanraVexGallery
                 }
             }
 
-            if(o != null && o != DBNull.Value)
+            if(oType != null && oType != DBNull.Value)
             {
-                string _type = o.ToString();
+                string _type = oType.ToString();
 
                 if(DisplayWhat == _type && !isHTML5)
                 {
@@ -456,7 +456,7 @@ namespace LanraVex.Modules.LanraVexGallery
         /// This is the HTML5 counterpart of ToDisplayVideoFlashMov; isHTML5 decides which of the
         /// two can return true.
         /// </summary>
-        protected bool ToDisplayVideoFlashMovHtml5(string DisplayWhat, object o, object objFE)
+        protected bool ToDisplayVideoFlashMovHtml5(string DisplayWhat, object oType, object objFE)
         {
             if(MovInFlash)
             {
@@ -471,9 +471,9 @@ namespace LanraVex.Modules.LanraVexGallery
                 }
             }
 
-            if(o != null && o != DBNull.Value)
+            if(oType != null && oType != DBNull.Value)
             {
-                string _type = o.ToString();
+                string _type = oType.ToString();
 
                 if(DisplayWhat == _type && isHTML5)
                 {
@@ -494,11 +494,11 @@ namespace LanraVex.Modules.LanraVexGallery
         /// The "Youtube" slot also accepts Vimeo items. With MovInFlash, any Embed item shows on
         /// non-HTML5 pages whatever its type.
         /// </summary>
-        protected bool ToDisplayVideo(string DisplayWhat, object o, object objFE)
+        protected bool ToDisplayVideo(string DisplayWhat, object oType, object objFE)
         {
-            if(o != null && o != DBNull.Value)
+            if(oType != null && oType != DBNull.Value)
             {
-                string _type = o.ToString();
+                string _type = oType.ToString();
 
                 if(DisplayWhat == _type || (DisplayWhat == "Youtube" && _type == "Vimeo"))
                 {
@@ -529,11 +529,11 @@ namespace LanraVex.Modules.LanraVexGallery
         /// This follows the same rules as ToDisplayVideo, but only the slot matching UseFlowPlayer
         /// ("flow" or "flash") returns true, so exactly one player template renders.
         /// </summary>
-        protected bool ToDisplayVideoFlow(string DisplayWhat, object o, object objFE, string player)
+        protected bool ToDisplayVideoFlow(string DisplayWhat, object oType, object objFE, string player)
         {
-            if(o != null && o != DBNull.Value)
+            if(oType != null && oType != DBNull.Value)
             {
-                string _type = o.ToString();
+                string _type = oType.ToString();
 
                 if(DisplayWhat == _type || (DisplayWhat == "Youtube" && _type == "Vimeo"))
                 {
@@ -579,11 +579,11 @@ namespace LanraVex.Modules.LanraVexGallery
         /// <summary>
         /// With MovInFlash, Embed items show in the HTML5 player whatever their type.
         /// </summary>
-        protected bool ToDisplayHtml5Video(string DisplayWhat, object o, object objFE)
+        protected bool ToDisplayHtml5Video(string DisplayWhat, object oType, object objFE)
         {
-            if(o != null && o != DBNull.Value)
+            if(oType != null && oType != DBNull.Value)
             {
-                string _type = o.ToString();
+                string _type = oType.ToString();
 
                 if(DisplayWhat == _type && isHTML5)
                 {
@@ -616,13 +616,13 @@ namespace LanraVex.Modules.LanraVexGallery
         {
             string _newTags = "";
 
-            string _v1 = vidType.ToString();
-            string _v2 = embedCode.ToString();
+            string _type = vidType.ToString();
+            string _embed = embedCode.ToString();
 
             string _height = GetVideoHeight(vidType, embedCode);
             string _width = GetVideoWidth(vidType, embedCode);
 
-            if(_v1 == "Youtube")
+            if(_type == "Youtube")
             {
                 // The YouTube player box is padded by 10 px in width and 30 px in height, so
                 // 640x360 becomes 650x390. Both values must parse as integers, or int.Parse
@@ -639,13 +639,13 @@ namespace LanraVex.Modules.LanraVexGallery
         {
             string _newTags = "";
 
-            string _v1 = vidType.ToString();
-            string _v2 = embedCode.ToString();
+            string _type = vidType.ToString();
+            string _embed = embedCode.ToString();
 
             string _height = GetVideoHeight(vidType, embedCode);
             string _width = GetVideoWidth(vidType, embedCode);
 
-            if(_v1 == "Youtube")
+            if(_type == "Youtube")
             {
                 // The Flow variant pads each side by 5 px only, so 640x360 becomes 645x365.
                 int w = int.Parse(_width) + 5;
@@ -660,12 +660,12 @@ namespace LanraVex.Modules.LanraVexGallery
         {
             string _newTags = "";
 
-            string _v1 = vidType.ToString();
-            string _v2 = embedCode.ToString();
+            string _type = vidType.ToString();
+            string _embed = embedCode.ToString();
 
-            if(_v1 == "Youtube")
+            if(_type == "Youtube")
             {
-                _newTags = _v2.Replace(" cc_load_policy=\"1\"", " autoplay=\"1\"");
+                _newTags = _embed.Replace(" cc_load_policy=\"1\"", " autoplay=\"1\"");
                 _newTags = _newTags.Replace("SWClsID", "height=\"" + _newTags + "\"");
             }
 
@@ -676,14 +676,14 @@ namespace LanraVex.Modules.LanraVexGallery
         protected string GetVideoWidth(object vidType, object embedCode)
         {
             string _videoWidth = "";
-            string _v1 = vidType.ToString();
-            string _v2 = embedCode.ToString();
+            string _type = vidType.ToString();
+            string _embed = embedCode.ToString();
 
-            if(_v1 == "Youtube")
+            if(_type == "Youtube")
             {
                 // The +6 skips "width" and one separator character, and the result is cut at
                 // "Column" when present. For example, "width:640Columnheight:360" gives "640".
-                _videoWidth = _v2.Substring(_v2.IndexOf("width") + 6);
+                _videoWidth = _embed.Substring(_embed.IndexOf("width") + 6);
                 if(_videoWidth.Contains("Column"))
                 {
                     _videoWidth = _videoWidth.Substring(0, _videoWidth.IndexOf("Column"));
@@ -696,15 +696,15 @@ namespace LanraVex.Modules.LanraVexGallery
         protected string GetVideoHeight(object vidType, object embedCode)
         {
             string _videoHeight = "";
-            string _v1 = vidType.ToString();
-            string _v2 = embedCode.ToString();
+            string _type = vidType.ToString();
+            string _embed = embedCode.ToString();
 
-            if(_v1 == "Youtube")
+            if(_type == "Youtube")
             {
                 // This keeps everything after "height" and one separator character, up to the end
                 // of the string, so height must be the last thing in the embed code. For example,
                 // "width:640Columnheight:360" gives "360".
-                _videoHeight = _v2.Substring(_v2.IndexOf("height") + 7);
+                _videoHeight = _embed.Substring(_embed.IndexOf("height") + 7);
             }
             return _videoHeight;            
         }
@@ -720,12 +720,12 @@ namespace LanraVex.Modules.LanraVexGallery
             return false;
         }
 
-        protected bool NGTitleToDisplay(object o)
+        protected bool NGTitleToDisplay(object oTitle)
         {
-            if(o != null && o != DBNull.Value && NGShowName)
+            if(oTitle != null && oTitle != DBNull.Value && NGShowName)
             {
-                string _v = o.ToString();
-                if(_v.Length > 0)
+                string _title = oTitle.ToString();
+                if(_title.Length > 0)
                 {
                     return true;
                 }
@@ -743,13 +743,13 @@ namespace LanraVex.Modules.LanraVexGallery
             return false;
         }
 
-        protected bool NGDescriptionToDisplay(object o)
+        protected bool NGDescriptionToDisplay(object oDescription)
         {
-            if(o != null && o != DBNull.Value && NGShowdescription)
+            if(oDescription != null && oDescription != DBNull.Value && NGShowdescription)
             {
-                string _v = o.ToString();
+                string _description = oDescription.ToString();
 
-                if(_v.Length > 0)
+                if(_description.Length > 0)
                 {
                     return true;
                 }
@@ -767,19 +767,19 @@ namespace LanraVex.Modules.LanraVexGallery
             return "lbImageEmbed";
         }
 
-        protected string NGTitleClass(object o, object o2)
+        protected string NGTitleClass(object oTitle, object oDescription)
         {
-            // GalleryInfo alone is enough for "lbImage", but only when o is neither null nor
+            // GalleryInfo alone is enough for "lbImage", but only when oTitle is neither null nor
             // DBNull.
-            if(o != null && o != DBNull.Value)
+            if(oTitle != null && oTitle != DBNull.Value)
             {
-                string _v = o.ToString();
-                string _v2 = o2.ToString();
-                if(_v.Length > 0 && NGShowName)
+                string _title = oTitle.ToString();
+                string _description = oDescription.ToString();
+                if(_title.Length > 0 && NGShowName)
                 {
                     return "lbImage";
                 }
-                else if(_v2.Length > 0 && NGShowdescription)
+                else if(_description.Length > 0 && NGShowdescription)
                 {
                     return "lbImage";
                 }
@@ -795,31 +795,31 @@ namespace LanraVex.Modules.LanraVexGallery
         //Retrieve the width and height values of the embed for the lightbox size
         protected string GetLightBoxSize(object info, object embedCode)
         {
-            string test = "";
+            string _size = "";
 
-            string info2 = info.ToString();
+            string _type = info.ToString();
 
             // The embed code is HTML-decoded first so that encoded quotes become real '"'
             // characters, which the parsing below searches for. The offsets +7 and +8 skip past
             // `width="` and `height="`. For example, `width="640" height="360"` gives " width:
             // 640, height: 360".
-            string _v2 = Server.HtmlDecode(embedCode.ToString());
+            string _embed = Server.HtmlDecode(embedCode.ToString());
 
-            if(info != null && info != DBNull.Value && info2 == "Youtube")
+            if(info != null && info != DBNull.Value && _type == "Youtube")
             {
-                _v2 = _v2.Substring(_v2.IndexOf("width") + 7);
-                string _w = _v2.Substring(0, _v2.IndexOf('\"'));
-                _v2 = _v2.Substring(_v2.IndexOf("height") + 8);
-                string _h = _v2.Substring(0, _v2.IndexOf('\"'));
-                test = " width: " + _w + ", height: " + _h;
+                _embed = _embed.Substring(_embed.IndexOf("width") + 7);
+                string _w = _embed.Substring(0, _embed.IndexOf('\"'));
+                _embed = _embed.Substring(_embed.IndexOf("height") + 8);
+                string _h = _embed.Substring(0, _embed.IndexOf('\"'));
+                _size = " width: " + _w + ", height: " + _h;
             }
-            else if(info != null && info != DBNull.Value && info2 == "Vimeo")
+            else if(info != null && info != DBNull.Value && _type == "Vimeo")
             {
-                _v2 = _v2.Substring(_v2.IndexOf("width") + 7);
-                string _w = _v2.Substring(0, _v2.IndexOf('\"'));
-                _v2 = _v2.Substring(_v2.IndexOf("height") + 8);
-                string _h = _v2.Substring(0, _v2.IndexOf('\"'));
-                test = " width: " + _w + ", height: " + _h;
+                _embed = _embed.Substring(_embed.IndexOf("width") + 7);
+                string _w = _embed.Substring(0, _embed.IndexOf('\"'));
+                _embed = _embed.Substring(_embed.IndexOf("height") + 8);
+                string _h = _embed.Substring(0, _embed.IndexOf('\"'));
+                _size = " width: " + _w + ", height: " + _h;
             }
             else
             {
@@ -827,17 +827,17 @@ namespace LanraVex.Modules.LanraVexGallery
                 // those types, an embed without a quoted width and height returns an empty string.
                 try
                 {
-                    _v2 = _v2.Substring(_v2.IndexOf("width") + 7);
-                    string _w = _v2.Substring(0, _v2.IndexOf('\"'));
-                    _v2 = _v2.Substring(_v2.IndexOf("height") + 8);
-                    string _h = _v2.Substring(0, _v2.IndexOf('\"'));
-                    test = " width: " + _w + ", height: " + _h;
+                    _embed = _embed.Substring(_embed.IndexOf("width") + 7);
+                    string _w = _embed.Substring(0, _embed.IndexOf('\"'));
+                    _embed = _embed.Substring(_embed.IndexOf("height") + 8);
+                    string _h = _embed.Substring(0, _embed.IndexOf('\"'));
+                    _size = " width: " + _w + ", height: " + _h;
                 }
                 catch
                 {
                 }
             }
-            return test;
+            return _size;
         }
     }
 }

@@ -101,19 +101,19 @@ namespace LanraVex.Modules.LanraVexGallery
 
         public string PortfolioArrowFile = "";
 
-        public string ProtfolioDDMFile = "";
+        public string PortfolioDDMFile = "";
 
         public string ShowDownloadLinkLightbox = "";
 
         public string jQuery = "";
 
-        public int SomeCounter = 1;
+        public int idNameCounter = 1;
 
         public int NGCategoryItems = 0;
 
         public int NGColumns = 0;
 
-        public bool procitano = false;
+        public bool idNameStored = false;
 
         // Kept for postbacks: the gallery is opened on one request and paged on later ones.
         public bool CanUpload { get { return ViewState["CanUpload"] is bool && (bool)ViewState["CanUpload"]; } set { ViewState["CanUpload"] = value; } }
@@ -187,7 +187,7 @@ namespace LanraVex.Modules.LanraVexGallery
                 smbItem.title = drMediaRow["Title"].ToString();
             }
 
-            if (smbLightSettings.ShowFacbook || smbLightSettings.ShowGooglePlus || smbLightSettings.ShowLinkedin || smbLightSettings.ShowPinterst || smbLightSettings.ShowTwitter)
+            if (smbLightSettings.ShowFacebook || smbLightSettings.ShowGooglePlus || smbLightSettings.ShowLinkedin || smbLightSettings.ShowPinterest || smbLightSettings.ShowTwitter)
             {
                 smbItem.socialUrl = this.GetCurrentPageURL(currentPageQueryStrings, "edslb" + smbLightSettings.ModuleID.ToString() + "=" + smbItem.id.ToString())
                     + StringLookup.LookupTable.KJMiNGbBx(74) + smbLightSettings.ModuleID.ToString()
@@ -356,7 +356,7 @@ namespace LanraVex.Modules.LanraVexGallery
             return mediaURL;
         }
 
-        protected string GetFacbookIframeLikeButton(object oPictureID)
+        protected string GetFacebookIframeLikeButton(object oPictureID)
         {
             string strLikeButton = "";
 
@@ -432,7 +432,7 @@ namespace LanraVex.Modules.LanraVexGallery
         /// </summary>
         /// <param name="oPictureID"></param>
         /// <returns></returns>
-        protected string GetPinterestButton(object oPictureID, object oFileNme, object ThumbURl, object MediaType, object Description)
+        protected string GetPinterestButton(object oPictureID, object oFileName, object oThumbURL, object MediaType, object Description)
         {
             string strLikeButton = "";
 
@@ -453,11 +453,11 @@ namespace LanraVex.Modules.LanraVexGallery
                 string strFilepath = "";
                 if (MediaType.ToString() == "Pic")
                 {
-                    strFilepath = System.Web.HttpContext.Current.Request.Url.Scheme + "://" + System.Web.HttpContext.Current.Request.Url.Authority + oFileNme.ToString();
+                    strFilepath = System.Web.HttpContext.Current.Request.Url.Scheme + "://" + System.Web.HttpContext.Current.Request.Url.Authority + oFileName.ToString();
                 }
                 else
                 {
-                    strFilepath = System.Web.HttpContext.Current.Request.Url.Scheme + "://" + System.Web.HttpContext.Current.Request.Url.Authority + ThumbURl.ToString();
+                    strFilepath = System.Web.HttpContext.Current.Request.Url.Scheme + "://" + System.Web.HttpContext.Current.Request.Url.Authority + oThumbURL.ToString();
                 }
 
 
@@ -473,14 +473,14 @@ namespace LanraVex.Modules.LanraVexGallery
         /// <summary>
         /// Gets the path of the thumbnail file, copying an older thumbnail into place when one exists.
         /// </summary>
-        protected string GetThumbPath(object o, object o2)
+        protected string GetThumbPath(object oThumbnailID, object oMediaID)
         {
             string strThumbPath = "";
             string oldThumb = "";
 
-            if (o != null && o != DBNull.Value)
+            if (oThumbnailID != null && oThumbnailID != DBNull.Value)
             {
-                strThumbPath = this.PortalSettings.HomeDirectory.ToString() + "DNNGallery/" + this.ModuleId + "/" + lightboxGallerySettings.DisplayType + "/Thumbs/" + o2 + o;
+                strThumbPath = this.PortalSettings.HomeDirectory.ToString() + "DNNGallery/" + this.ModuleId + "/" + lightboxGallerySettings.DisplayType + "/Thumbs/" + oMediaID + oThumbnailID;
             }
 
             if (File.Exists(Server.MapPath(strThumbPath)))
@@ -488,7 +488,7 @@ namespace LanraVex.Modules.LanraVexGallery
                 return strThumbPath;
             }
 
-            oldThumb = this.PortalSettings.HomeDirectory.ToString() + "DNNGallery/" + this.ModuleId + "/" + lightboxGallerySettings.DisplayType + "/Thumbs/" + o;
+            oldThumb = this.PortalSettings.HomeDirectory.ToString() + "DNNGallery/" + this.ModuleId + "/" + lightboxGallerySettings.DisplayType + "/Thumbs/" + oThumbnailID;
 
             if (File.Exists(Server.MapPath(oldThumb)))
             {

@@ -42,7 +42,7 @@ namespace LanraVex.Modules.LanraVexGallery
         
 
 
-        #region  Private function to control the displayindering of the controls
+        #region  Private function to control the display of the controls
 
 
 
@@ -189,9 +189,9 @@ namespace LanraVex.Modules.LanraVexGallery
                 
                 
                 drLanraVexGallery["encodeResource"] = LinkOrLightbox(drLanraVexGallery["videoID"],drLanraVexGallery["mediaExt"],drLanraVexGallery["mediaID"]);
-                drLanraVexGallery["encodedResourceDownload"] = GetLighboxImageDownURL(drLanraVexGallery["enableDownload"], drLanraVexGallery["videoID"]);
+                drLanraVexGallery["encodedResourceDownload"] = GetLightboxImageDownURL(drLanraVexGallery["enableDownload"], drLanraVexGallery["videoID"]);
                 drLanraVexGallery["lightboxTarget"] = TargetWin();
-                drLanraVexGallery["nestedURL"] = GetLighboxNestedURL();
+                drLanraVexGallery["nestedURL"] = GetLightboxNestedURL();
                 drLanraVexGallery["encodeMedia3Description"] = GetDescription3(drLanraVexGallery["description"],drLanraVexGallery["mediaID"]);
                 drLanraVexGallery["relLink"] = RelLink(drLanraVexGallery["mediaExt"]);
                 drLanraVexGallery["encodeThumbPath"] = GetThumbPath(drLanraVexGallery["thumbnailID"],drLanraVexGallery["mediaID"]);
@@ -228,7 +228,7 @@ namespace LanraVex.Modules.LanraVexGallery
                 }
                 drLanraVexGallery["encodeDownloadVisible"] = GetImageDownURL(drLanraVexGallery["enableDownload"], drLanraVexGallery["videoID"]);
                 drLanraVexGallery["visible"] = GetDownloadVisible(drLanraVexGallery["enableDownload"]);
-                drLanraVexGallery["facebookPublish"] = GetFacbookIframeLikeButton(drLanraVexGallery["mediaID"]);
+                drLanraVexGallery["facebookPublish"] = GetFacebookIframeLikeButton(drLanraVexGallery["mediaID"]);
                 drLanraVexGallery["googlePlus"] = GetGooglePlusButton(drLanraVexGallery["mediaID"]);
                 drLanraVexGallery["twitterButton"] = GetTwitterButton(drLanraVexGallery["mediaID"]);
                 drLanraVexGallery["pinterestButton"] = GetPinterestButton(drLanraVexGallery["mediaID"], drLanraVexGallery["videoID"], drLanraVexGallery["resourceURL"], drLanraVexGallery["MediaType"], drLanraVexGallery["description"]);
@@ -445,11 +445,11 @@ namespace LanraVex.Modules.LanraVexGallery
                     // Each sharing plugin is on only when sharing is not turned off for the whole
                     // portal and the lite settings enable that network. bool.ToString gives "True"
                     // or "False", so ToLower is needed for JavaScript literals.
-                    js += System.Environment.NewLine + "          facebook: " + (!galleryPortalSettings.DisableSharingButtons && smbLightSettings.ShowFacbook).ToString().ToLower() + ",";
+                    js += System.Environment.NewLine + "          facebook: " + (!galleryPortalSettings.DisableSharingButtons && smbLightSettings.ShowFacebook).ToString().ToLower() + ",";
                     js += System.Environment.NewLine + "          twitter: " + (!galleryPortalSettings.DisableSharingButtons && smbLightSettings.ShowTwitter).ToString().ToLower() + ",";
                     js += System.Environment.NewLine + "          googlePlus: " + (!galleryPortalSettings.DisableSharingButtons && smbLightSettings.ShowGooglePlus).ToString().ToLower() + ",";
                     js += System.Environment.NewLine + "          linkedin: " + (!galleryPortalSettings.DisableSharingButtons && smbLightSettings.ShowLinkedin).ToString().ToLower() + ",";
-                    js += System.Environment.NewLine + "          pinterest: " + (!galleryPortalSettings.DisableSharingButtons && smbLightSettings.ShowPinterst).ToString().ToLower() + "";
+                    js += System.Environment.NewLine + "          pinterest: " + (!galleryPortalSettings.DisableSharingButtons && smbLightSettings.ShowPinterest).ToString().ToLower() + "";
                     js += System.Environment.NewLine + "      },";
                     js += System.Environment.NewLine + "";
                     // Each label is escaped before it goes inside single quotes, so a quote in a
@@ -537,13 +537,13 @@ namespace LanraVex.Modules.LanraVexGallery
             // The title and description are read from the settings gallery, not from the nested
             // gallery that may be open. Index 1 is the title and 2 the description, and the code
             // assumes at least one row comes back.
-            DataSet dstemp = DataAcess.SelectLocalizedGalleryTitleDescription(PortalId, System.Convert.ToInt32(lightboxGallerySettings.GalleryID), localecode);
+            DataSet dsGalleryTitleDescription = DataAcess.SelectLocalizedGalleryTitleDescription(PortalId, System.Convert.ToInt32(lightboxGallerySettings.GalleryID), localecode);
             if (lightboxGallerySettings.ShowDescription == "True" || lightboxGallerySettings.ShowTitle == "True")
             {
                 if (lightboxGallerySettings.ShowDescription == "True")
                 {
                     lblTGDescription.Visible = true;
-                    lblTGDescription.Text = dstemp.Tables[0].Rows[0].ItemArray[2].ToString();
+                    lblTGDescription.Text = dsGalleryTitleDescription.Tables[0].Rows[0].ItemArray[2].ToString();
                 }
                 else
                 {
@@ -552,7 +552,7 @@ namespace LanraVex.Modules.LanraVexGallery
                 if (lightboxGallerySettings.ShowTitle == "True")
                 {
                     lblTGTitle.Visible = true;
-                    lblTGTitle.Text = dstemp.Tables[0].Rows[0].ItemArray[1].ToString();
+                    lblTGTitle.Text = dsGalleryTitleDescription.Tables[0].Rows[0].ItemArray[1].ToString();
                 }
                 else
                 {
@@ -570,7 +570,7 @@ namespace LanraVex.Modules.LanraVexGallery
                 DataSet dsCatTmpTop = DataAcess.SelectLocalizedCategoryTitleDescription(PortalId, iCatId, localecode);
                 lbBCTOPGallery.Text = dsCatTmpTop.Tables[0].Rows[0].ItemArray[1].ToString();
                 dsCatTmpTop.Dispose();
-                lblBCGallery.Text = dstemp.Tables[0].Rows[0].ItemArray[1].ToString();
+                lblBCGallery.Text = dsGalleryTitleDescription.Tables[0].Rows[0].ItemArray[1].ToString();
                 lblBCGallery.NavigateUrl = DotNetNuke.Common.Globals.NavigateURL("", new string[] { "l=" + ViewState["NestedOpen"], "g=" + this.ModuleId.ToString() });
                 // "Top" shows pnlNestedGalleryBack and pnlNestedGalleryBackBottom, and "Bottom"
                 // shows pnlTopButton and pnlNestedGalleryBackTop. Any other value leaves the
@@ -604,7 +604,7 @@ namespace LanraVex.Modules.LanraVexGallery
             {
                 pnlBreadCrumb.Visible = false;
             }
-            dstemp.Dispose();
+            dsGalleryTitleDescription.Dispose();
         }
         #endregion
     }

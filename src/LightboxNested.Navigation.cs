@@ -43,10 +43,10 @@ namespace LanraVex.Modules.LanraVexGallery
             PlayOnLoad = "false";
             LightboxType = "App_LocalResources/lb_Lightbox3.png";
             PortfolioArrowFile = "App_LocalResources/arrow_normal.gif";
-            ProtfolioDDMFile = "App_LocalResources/portfolioDDM.png";
+            PortfolioDDMFile = "App_LocalResources/portfolioDDM.png";
             ShowDownloadLinkLightbox = "false";
             jQuery = edsJquery.jQVersion;
-            SomeCounter = 10;
+            idNameCounter = 10;
             NGCategoryItems = 100;
             NGColumns = 2;
             edsLightboxData = new StringBuilder();
@@ -174,7 +174,7 @@ namespace LanraVex.Modules.LanraVexGallery
             }
         }
 
-        protected void GridView1_PageIndexChanged(System.Object sender, System.EventArgs e)
+        protected void gvTGPagination_PageIndexChanged(System.Object sender, System.EventArgs e)
         {
             try
             {
@@ -320,7 +320,7 @@ namespace LanraVex.Modules.LanraVexGallery
                 HiddenField hfGalleryCategoryID = (HiddenField)e.Item.FindControl("HFgalleryId");
                 this.ViewState["CurrentCategoryID"] = hfGalleryCategoryID.Value;
                 // Category and gallery ids share the selected HFgalleryId value. hfNestedOpen
-                // keeps it so that GridView1_PageIndexChanged can restore the category.
+                // keeps it so that gvTGPagination_PageIndexChanged can restore the category.
                 this.ViewState["CurrentGalleryID"] = hfGalleryCategoryID.Value;
                 this.hfNestedOpen.Value = hfGalleryCategoryID.Value;
                 this.ViewState["TGPageIndex"] = "0";
@@ -355,7 +355,7 @@ namespace LanraVex.Modules.LanraVexGallery
                 // The upload setting is checked after the role check and overrides it. It also
                 // hides the approve link, although the approve block below can make that link
                 // visible again.
-                if (lightboxGallerySettings.EbnableUserUpload == "false")
+                if (lightboxGallerySettings.EnableUserUpload == "false")
                 {
                     this.CanUpload = false;
                     this.hlUploadQuerstr.Visible = false;

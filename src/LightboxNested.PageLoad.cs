@@ -46,16 +46,16 @@ namespace LanraVex.Modules.LanraVexGallery
                     // is not found there, root is null and the script is not added.
                     HtmlGenericControl root = (HtmlGenericControl)Page.FindControl("galleryMasterDiv");
 
-                    Literal en = new Literal();
+                    Literal modernizrScript = new Literal();
 
 
-                    en.Text = "<script type=\"text/javascript\" src=\"" + Page.ResolveUrl("~/desktopmodules/LanraVexgallery/Scripts/LightGallery/js/libs/modernizr.custom.js") + "\"></script>";
+                    modernizrScript.Text = "<script type=\"text/javascript\" src=\"" + Page.ResolveUrl("~/desktopmodules/LanraVexgallery/Scripts/LightGallery/js/libs/modernizr.custom.js") + "\"></script>";
 
                     if (root != null)
                     {
                         // Index 0 puts the script ahead of everything else inside the div, so it
                         // loads before the content that follows it.
-                        root.Controls.AddAt(0, en);
+                        root.Controls.AddAt(0, modernizrScript);
                     }
 
 
@@ -198,7 +198,7 @@ namespace LanraVex.Modules.LanraVexGallery
 
                 }
 
-                lightboxGallerySettings.AllowFullscren = rootNode.SelectSingleNode("AllowFullscreen").ChildNodes[0].Value.ToString();
+                lightboxGallerySettings.AllowFullscreen = rootNode.SelectSingleNode("AllowFullscreen").ChildNodes[0].Value.ToString();
                 lightboxGallerySettings.TGSmartResize = rootNode.SelectSingleNode("TGSmartResize").ChildNodes[0].Value.ToString().ToLowerInvariant();
 
                 if (rootNode.SelectSingleNode("ShowDownloadLink") != null && rootNode.SelectSingleNode("ShowDownloadLink").HasChildNodes)
@@ -210,12 +210,12 @@ namespace LanraVex.Modules.LanraVexGallery
                 // throws and the catch supplies the default.
                 try
                 {
-                    lightboxGallerySettings.EbnableUserUpload = rootNode.SelectSingleNode("EnableUserMedia").ChildNodes[0].Value.ToString();
+                    lightboxGallerySettings.EnableUserUpload = rootNode.SelectSingleNode("EnableUserMedia").ChildNodes[0].Value.ToString();
                 }
                 catch (Exception)
                 {
 
-                    lightboxGallerySettings.EbnableUserUpload = "False";
+                    lightboxGallerySettings.EnableUserUpload = "False";
                 }
 
                 try
@@ -410,7 +410,7 @@ namespace LanraVex.Modules.LanraVexGallery
                 }
                 if (rootNode.SelectSingleNode("PortfolioDDMFile") != null && rootNode.SelectSingleNode("PortfolioDDMFile").HasChildNodes)
                 {
-                    ProtfolioDDMFile = rootNode.SelectSingleNode("PortfolioDDMFile").ChildNodes[0].Value.ToString();
+                    PortfolioDDMFile = rootNode.SelectSingleNode("PortfolioDDMFile").ChildNodes[0].Value.ToString();
 
 
                 }
@@ -851,7 +851,7 @@ namespace LanraVex.Modules.LanraVexGallery
                     }
 
                     PortfolioArrowFile = ControlPath.Replace("/Controls/", "") + "includes/arrows/" + PortfolioArrowFile;
-                    ProtfolioDDMFile = ControlPath.Replace("/Controls/", "") + "includes/portfolio_menu/" + ProtfolioDDMFile;
+                    PortfolioDDMFile = ControlPath.Replace("/Controls/", "") + "includes/portfolio_menu/" + PortfolioDDMFile;
                     #region "Buttons"
                     if (!LightboxShowFullscreen)
                     {
@@ -860,13 +860,13 @@ namespace LanraVex.Modules.LanraVexGallery
 
                     // "1" becomes the literal "true" and any other value becomes "false", so the
                     // result can be written straight into script.
-                    if (lightboxGallerySettings.AllowFullscren == "1")
+                    if (lightboxGallerySettings.AllowFullscreen == "1")
                     {
-                        lightboxGallerySettings.AllowFullscren = "true";
+                        lightboxGallerySettings.AllowFullscreen = "true";
                     }
                     else
                     {
-                        lightboxGallerySettings.AllowFullscren = "false";
+                        lightboxGallerySettings.AllowFullscreen = "false";
                     }
 
                     if (lightboxGallerySettings.InfoButton == "1")
@@ -1090,7 +1090,7 @@ namespace LanraVex.Modules.LanraVexGallery
 
                                     // The handler is called directly so the grid rebinds to the
                                     // computed page within this request, with no postback.
-                                    GridView1_PageIndexChanged(new object(), new EventArgs());
+                                    gvTGPagination_PageIndexChanged(new object(), new EventArgs());
                                 }
                             }
                         }

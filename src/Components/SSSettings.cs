@@ -4,8 +4,8 @@ namespace LanraVex.Modules.LanraVexGallery
     public class SSSettings
     {
         public string GalleryID = "", DisplayType = "", TGColumns = "", TGImageHeight = "", TGImageWidth = "", TGItemsPerPage = "", TGCSSFile = "";
-        public string ShowTitle = "", ShowDescription = "", VGSkin = "", InfoButton = "", AllowFullscren = "", TGSmartResize = "";
-        public string EbnableUserUpload = "", LbNestedbackButtonPos = "", NestedSorting = "", NestedSortingAscType = "", JpegQuality = "";
+        public string ShowTitle = "", ShowDescription = "", VGSkin = "", InfoButton = "", AllowFullscreen = "", TGSmartResize = "";
+        public string EnableUserUpload = "", LbNestedbackButtonPos = "", NestedSorting = "", NestedSortingAscType = "", JpegQuality = "";
         public string SocialSharingButtons = "", ShowTwitter = "", ShowFacebook = "", ShowGooglePlus = "", ShowPinterest = "";
         public string LightboxShowPrint = "", LightboxShowEmail = "", LightboxSocialSharing = "";
         public string RandomizeMedia = "", MediaSorting = "", MediaSortingAscType = "", PreloaderType = "", NestedCategory = "", ApproveMedia = "";

@@ -9,11 +9,11 @@ namespace LanraVex.Modules.LanraVexGallery
     {
         public int ModuleID { get; set; }
         public bool ShowTitle { get; set; } = true;
-        public bool ShowFacbook { get; set; }
+        public bool ShowFacebook { get; set; }
         public bool ShowTwitter { get; set; }
         public bool ShowGooglePlus { get; set; }
         public bool ShowLinkedin { get; set; }
-        public bool ShowPinterst { get; set; }
+        public bool ShowPinterest { get; set; }
         public WrapperResizeDurationValues WrapperResizeDuration { get; set; } = WrapperResizeDurationValues.Normal;
     }
 
@@ -29,11 +29,11 @@ namespace LanraVex.Modules.LanraVexGallery
             {
                 DataRow r = t.Rows[0];
                 s.ShowTitle = Convert.ToBoolean(r["ShowTitle"]);
-                s.ShowFacbook = Convert.ToBoolean(r["ShowFacebook"]);
+                s.ShowFacebook = Convert.ToBoolean(r["ShowFacebook"]);
                 s.ShowTwitter = Convert.ToBoolean(r["ShowTwitter"]);
                 s.ShowGooglePlus = Convert.ToBoolean(r["ShowGooglePlus"]);
                 s.ShowLinkedin = Convert.ToBoolean(r["ShowLinkedin"]);
-                s.ShowPinterst = Convert.ToBoolean(r["ShowPinterest"]);
+                s.ShowPinterest = Convert.ToBoolean(r["ShowPinterest"]);
                 WrapperResizeDurationValues w;
                 if (Enum.TryParse(r["WrapperResizeDuration"].ToString(), true, out w))
                 {

@@ -26,7 +26,7 @@ namespace LanraVex.Modules.LanraVexGallery
                 smbMainSettings.ShowTwitter = Convert.ToBoolean(r["ShowTwitter"]);
                 smbMainSettings.ShowGooglePlus = Convert.ToBoolean(r["ShowGooglePlus"]);
                 smbMainSettings.ShowLinkedin = Convert.ToBoolean(r["ShowLinkedin"]);
-                smbMainSettings.ShowPinterst = Convert.ToBoolean(r["ShowPinterest"]);
+                smbMainSettings.ShowPinterest = Convert.ToBoolean(r["ShowPinterest"]);
             }
             string roles = "";
             foreach (DataRow r in DataAcess.Query(new DataTable(), "SELECT RoleName FROM LVG_SmbPermissions WHERE ModuleID = @p0 AND Permission = 'Download'", moduleId).Rows)
@@ -50,7 +50,7 @@ namespace LanraVex.Modules.LanraVexGallery.SocialMediaBox.Config
         public bool ShowTwitter { get; set; }
         public bool ShowGooglePlus { get; set; }
         public bool ShowLinkedin { get; set; }
-        public bool ShowPinterst { get; set; }
+        public bool ShowPinterest { get; set; }
     }
 
     public class SmbPermissions

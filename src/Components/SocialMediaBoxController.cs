@@ -47,7 +47,7 @@ namespace LanraVex.Modules.LanraVexGallery
                 showTwitter = smbMainSettings.ShowTwitter,
                 showGooglePlus = smbMainSettings.ShowGooglePlus,
                 showLinkedin = smbMainSettings.ShowLinkedin,
-                showPinterest = smbMainSettings.ShowPinterst,
+                showPinterest = smbMainSettings.ShowPinterest,
                 showRating = smbMainSettings.ShowRating
             };
             return "<script type=\"text/javascript\">\njQuery.socialMediaBox(" + JsonConvert.SerializeObject(box, scriptJson) + ", [";

@@ -45,7 +45,7 @@
         </asp:DataList>
         <asp:Button ID="btnPrev" runat="server" Text="&lt;" Enabled="false" OnClick="btnPrev_Click" />
         <asp:Button ID="btnNext" runat="server" Text="&gt;" Enabled="false" OnClick="btnNext_Click" />
-        <asp:GridView ID="gvTGPagination" runat="server" DataSourceID="odsTGMedia" AllowPaging="true" AutoGenerateColumns="false" ShowHeader="false" RowStyle-CssClass="lbn-hidden" OnPageIndexChanged="GridView1_PageIndexChanged" OnPreRender="gvTGPagination_PreRender">
+        <asp:GridView ID="gvTGPagination" runat="server" DataSourceID="odsTGMedia" AllowPaging="true" AutoGenerateColumns="false" ShowHeader="false" RowStyle-CssClass="lbn-hidden" OnPageIndexChanged="gvTGPagination_PageIndexChanged" OnPreRender="gvTGPagination_PreRender">
             <Columns><asp:TemplateField /></Columns>
         </asp:GridView>
         <asp:Panel ID="pnlTopButton" runat="server">
