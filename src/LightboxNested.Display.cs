@@ -222,10 +222,9 @@ namespace LanraVex.Modules.LanraVexGallery
             //check to make sure these values aren't null
             if(objGalleryID != null && objGalleryID != DBNull.Value)
             {
-                DataSet _firstMedia = new DataSet();
                 // Only the first row is used; a gallery with no rows throws on Rows[0], which the
                 // catch below swallows.
-                _firstMedia = DataAcess.GetImagesFromGalleryTop1(PortalId, int.Parse(objGalleryID.ToString()));
+                DataSet _firstMedia = DataAcess.GetImagesFromGalleryTop1(PortalId, int.Parse(objGalleryID.ToString()));
                 //If the regenerated image is still there it will be used.
                 try
                 {
@@ -617,7 +616,6 @@ namespace LanraVex.Modules.LanraVexGallery
             string _newTags = "";
 
             string _type = vidType.ToString();
-            string _embed = embedCode.ToString();
 
             string _height = GetVideoHeight(vidType, embedCode);
             string _width = GetVideoWidth(vidType, embedCode);
@@ -640,7 +638,6 @@ namespace LanraVex.Modules.LanraVexGallery
             string _newTags = "";
 
             string _type = vidType.ToString();
-            string _embed = embedCode.ToString();
 
             string _height = GetVideoHeight(vidType, embedCode);
             string _width = GetVideoWidth(vidType, embedCode);

@@ -285,9 +285,7 @@ namespace LanraVex.Modules.LanraVexGallery
 
 
 
-            string[] objURLSplitQuery = strQueryStrings.Split('&'.ToString().ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
-            string strURL = "";
-            string strPathOut = DotNetNuke.Common.Globals.NavigateURL(strURL, new string[] { "" });
+            string strPathOut = DotNetNuke.Common.Globals.NavigateURL("", new string[] { "" });
             strPathOut = strPathOut + (strPathOut.Contains("?") ? "&" : "?") + strQueryStrings;
 
             return strPathOut;
@@ -339,7 +337,7 @@ namespace LanraVex.Modules.LanraVexGallery
             else
             {
                 //split
-                objURLSplitQuery = mediaURL.Split('&'.ToString().ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+                objURLSplitQuery = mediaURL.Split(new char[] { '&' }, StringSplitOptions.RemoveEmptyEntries);
                 mediaURL = DotNetNuke.Common.Globals.NavigateURL(TabId, "", objURLSplitQuery);
             }
 

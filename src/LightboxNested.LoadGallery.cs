@@ -100,11 +100,11 @@ namespace LanraVex.Modules.LanraVexGallery
                 dsImages.Tables[0].Columns.Add("encodedTitle");
                 // These columns are typed Boolean because the template binds visibility to them;
                 // the others are strings.
-                dsImages.Tables[0].Columns.Add("showTitle", Type.GetType("System.Boolean"));
+                dsImages.Tables[0].Columns.Add("showTitle", typeof(bool));
                 dsImages.Tables[0].Columns.Add("encodedMedia3Description");
-                dsImages.Tables[0].Columns.Add("showMedia3Description", Type.GetType("System.Boolean"));
+                dsImages.Tables[0].Columns.Add("showMedia3Description", typeof(bool));
                 dsImages.Tables[0].Columns.Add("encodeDownloadVisible");
-                dsImages.Tables[0].Columns.Add("visible", Type.GetType("System.Boolean"));
+                dsImages.Tables[0].Columns.Add("visible", typeof(bool));
                 dsImages.Tables[0].Columns.Add("facebookPublish");
                 dsImages.Tables[0].Columns.Add("googlePlus");
                 dsImages.Tables[0].Columns.Add("twitterButton");
@@ -350,7 +350,7 @@ namespace LanraVex.Modules.LanraVexGallery
                     edItem.journaID = null;
                     if (drLanraVexGallery["journalID"] != DBNull.Value)
                     {
-                        edItem.journaID = new Nullable<int>(System.Convert.ToInt32(drLanraVexGallery["journalID"]));
+                        edItem.journaID = System.Convert.ToInt32(drLanraVexGallery["journalID"]);
                     }
                     // The back URL adds the media query string as "moduleId-mediaId" and an anchor
                     // "#mediaID" + moduleId + "_" + mediaId. For module 12 and media 7 that is

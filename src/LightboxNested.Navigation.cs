@@ -92,7 +92,7 @@ namespace LanraVex.Modules.LanraVexGallery
             int CatId = DataAcess.SelectCategoryId(PortalId, int.Parse(this.ViewState["GalleryID"] as string));
             DataSet top = DataAcess.SelectLocalizedCategoryTitleDescription(PortalId, CatId, localecode);
             // The breadcrumb title is column 1 of the first localized row.
-            lbBCTOPGallery.Text = (string)(top.Tables[0].Rows[0].ItemArray[1]).ToString();
+            lbBCTOPGallery.Text = top.Tables[0].Rows[0].ItemArray[1].ToString();
         }
 
         protected void dlTableGallery_PreRender(System.Object sender, System.EventArgs e)
@@ -135,7 +135,7 @@ namespace LanraVex.Modules.LanraVexGallery
             }
             catch (Exception ex)
             {
-                Response.Output.Write(ex.Message.ToString());
+                Response.Output.Write(ex.Message);
             }
         }
 
@@ -170,7 +170,7 @@ namespace LanraVex.Modules.LanraVexGallery
             }
             catch (Exception ex)
             {
-                Response.Output.Write(ex.Message.ToString());
+                Response.Output.Write(ex.Message);
             }
         }
 
@@ -194,7 +194,7 @@ namespace LanraVex.Modules.LanraVexGallery
             }
             catch (Exception ex)
             {
-                Response.Output.Write(ex.Message.ToString());
+                Response.Output.Write(ex.Message);
             }
         }
 
@@ -299,7 +299,7 @@ namespace LanraVex.Modules.LanraVexGallery
                 // As in BindNestedCategories, the breadcrumb shows the category of the module's gallery.
                 int catId = DataAcess.SelectCategoryId(PortalId, int.Parse(this.ViewState["GalleryID"] as string));
                 DataSet top = DataAcess.SelectLocalizedCategoryTitleDescription(PortalId, catId, localecode);
-                lbBCTOPGallery.Text = (string)(top.Tables[0].Rows[0].ItemArray[1]).ToString();
+                lbBCTOPGallery.Text = top.Tables[0].Rows[0].ItemArray[1].ToString();
                 lblBCGallery.Text = "";
                 // The view returns to the top-level category list and hides the picture table and
                 // back links.
@@ -325,8 +325,7 @@ namespace LanraVex.Modules.LanraVexGallery
                 this.hfNestedOpen.Value = hfGalleryCategoryID.Value;
                 this.ViewState["TGPageIndex"] = "0";
 
-                DataSet dsUploadRoles = new DataSet();
-                dsUploadRoles = DataAcess.GetUploadRoles(base.PortalId, base.ModuleId);
+                DataSet dsUploadRoles = DataAcess.GetUploadRoles(base.PortalId, base.ModuleId);
                 string roles = "";
 
                 foreach (DataRow row in dsUploadRoles.Tables[0].Rows)
@@ -368,8 +367,7 @@ namespace LanraVex.Modules.LanraVexGallery
                 {
                     if (lightboxGallerySettings.ApproveMedia == "true")
                     {
-                        DataSet dsApproveRoles = new DataSet();
-                        dsApproveRoles = DataAcess.GetApproveRoles(base.ModuleId);
+                        DataSet dsApproveRoles = DataAcess.GetApproveRoles(base.ModuleId);
                         string roles2 = "";
 
                         foreach (DataRow row in dsApproveRoles.Tables[0].Rows)
@@ -447,7 +445,6 @@ namespace LanraVex.Modules.LanraVexGallery
                 }
                 else
                 {
-                    DataSet ds1 = new DataSet();
                     string[] split = lightboxGallerySettings.NGGalleriesToShow.Split(
                         new Char[] { ',' },
                         StringSplitOptions.RemoveEmptyEntries);
@@ -461,7 +458,7 @@ namespace LanraVex.Modules.LanraVexGallery
                     GalleriesAsString = GalleriesAsString.Substring(0,
                                                                    GalleriesAsString.Length - 2);
 
-                    ds1 = DataAcess.SelectGalleryListWithPermissions(PortalId, ModuleId, GalleriesAsString,
+                    DataSet ds1 = DataAcess.SelectGalleryListWithPermissions(PortalId, ModuleId, GalleriesAsString,
                                                     lightboxGallerySettings.NestedSorting, lightboxGallerySettings.NestedSortingAscType, UserId, localecode);
                     dlNestedCategory.RepeatColumns = this.NGColumns;
 
@@ -509,19 +506,18 @@ namespace LanraVex.Modules.LanraVexGallery
             {
                 if (lightboxGallerySettings.NGShowAllGalleries == "True") BindNestedCategories(); else LoadNestedGalleries();
             }
-            DataSet ds1 = dsGalleriesToshow;
-            objNestedPageSource.DataSource = ds1.Tables[0].DefaultView;
+            objNestedPageSource.DataSource = dsGalleriesToshow.Tables[0].DefaultView;
             objNestedPageSource.PageSize = NGCategoryItems;
             objNestedPageSource.CurrentPageIndex = e.NewPageIndex;
             objNestedPageSource.AllowPaging = true;
             dlNestedCategory.DataSource = objNestedPageSource;
             dlNestedCategory.DataBind();
 
-            gvNestedPaging.DataSource = ds1;
+            gvNestedPaging.DataSource = dsGalleriesToshow;
             // The grid index has to be set before DataBind so the pager shows the new page.
             gvNestedPaging.PageIndex = e.NewPageIndex;
             gvNestedPaging.DataBind();
-            ds1.Dispose();
+            dsGalleriesToshow.Dispose();
         }
 
         protected void UpdatePanel_Unload(object sender, EventArgs e)

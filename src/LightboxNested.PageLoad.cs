@@ -953,7 +953,7 @@ namespace LanraVex.Modules.LanraVexGallery
                         // TGColumns must be a nonzero integer, and the division rounds down. For
                         // example, 3 columns give a width of 33.
                         int percentWidthInt = 100 / Convert.ToInt32(lightboxGallerySettings.TGColumns);
-                        percentWidth = percentWidthInt.ToString(); ;
+                        percentWidth = percentWidthInt.ToString();
 
                         // Each column counts as the thumbnail width plus 20. For example, 3
                         // columns at width 200 give a maximum width of 3 × 220 = 660.
