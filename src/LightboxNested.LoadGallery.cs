@@ -567,9 +567,9 @@ namespace LanraVex.Modules.LanraVexGallery
                 HideBackNavigation();
                 // BreadCrumb
                 int iCatId = DataAcess.SelectCategoryId(PortalId, int.Parse(ViewState["TopOpen"] as string));
-                DataSet dsCatTmpTop = DataAcess.SelectLocalizedCategoryTitleDescription(PortalId, iCatId, localecode);
-                lbBCTOPGallery.Text = dsCatTmpTop.Tables[0].Rows[0].ItemArray[1].ToString();
-                dsCatTmpTop.Dispose();
+                DataSet dsTopCategory = DataAcess.SelectLocalizedCategoryTitleDescription(PortalId, iCatId, localecode);
+                lbBCTOPGallery.Text = dsTopCategory.Tables[0].Rows[0].ItemArray[1].ToString();
+                dsTopCategory.Dispose();
                 lblBCGallery.Text = dsGalleryTitleDescription.Tables[0].Rows[0].ItemArray[1].ToString();
                 lblBCGallery.NavigateUrl = DotNetNuke.Common.Globals.NavigateURL("", new string[] { "l=" + ViewState["NestedOpen"], "g=" + this.ModuleId.ToString() });
                 // "Top" shows pnlNestedGalleryBack and pnlNestedGalleryBackBottom, and "Bottom"

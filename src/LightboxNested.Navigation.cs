@@ -458,11 +458,11 @@ namespace LanraVex.Modules.LanraVexGallery
                     GalleriesAsString = GalleriesAsString.Substring(0,
                                                                    GalleriesAsString.Length - 2);
 
-                    DataSet ds1 = DataAcess.SelectGalleryListWithPermissions(PortalId, ModuleId, GalleriesAsString,
+                    DataSet dsGalleries = DataAcess.SelectGalleryListWithPermissions(PortalId, ModuleId, GalleriesAsString,
                                                     lightboxGallerySettings.NestedSorting, lightboxGallerySettings.NestedSortingAscType, UserId, localecode);
                     dlNestedCategory.RepeatColumns = this.NGColumns;
 
-                    objNestedPageSource.DataSource = ds1.Tables[0].DefaultView;
+                    objNestedPageSource.DataSource = dsGalleries.Tables[0].DefaultView;
                     objNestedPageSource.PageSize = NGCategoryItems;
                     gvNestedPaging.PageSize = NGCategoryItems;
 
@@ -472,13 +472,13 @@ namespace LanraVex.Modules.LanraVexGallery
                     dlNestedCategory.DataSource = objNestedPageSource;
                     dlNestedCategory.DataBind();
 
-                    gvNestedPaging.DataSource = ds1;
+                    gvNestedPaging.DataSource = dsGalleries;
                     gvNestedPaging.DataBind();
 
-                    // ds1 is disposed and then kept as dsGalleriesToshow, which
+                    // dsGalleries is disposed and then kept as dsGalleriesToshow, which
                     // gvNestedPaging_PageIndexChanging reads later in the same request.
-                    ds1.Dispose();
-                    dsGalleriesToshow = ds1;
+                    dsGalleries.Dispose();
+                    dsGalleriesToshow = dsGalleries;
 
                     if (objNestedPageSource.PageCount > 1)
                     {
